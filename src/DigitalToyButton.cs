@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DigitalToyButton : MonoBehaviour {
+	
+	public string clipName;
+	
+	void OnClick() {
+		DigitalToy.PlayAnimation(clipName);
+	}
+}
