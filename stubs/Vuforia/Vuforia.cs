@@ -1,0 +1,150 @@
+// Stand-in for the Vuforia AR SDK (a device and tracker SDK): trackables whose status the host
+// sets (a found target is placed in front of the AR camera, as the tracker moves targets), the
+// camera device, trackers, hints, the factory hooks and the abstract behaviours the project's
+// Vuforia scripts derive from. Nothing is tracked for real.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Vuforia
+{
+	public interface ITrackableEventHandler
+	{
+		void OnTrackableStateChanged(TrackableBehaviour.Status previousStatus, TrackableBehaviour.Status newStatus);
+	}
+
+	public class TrackableBehaviour : MonoBehaviour
+	{
+		public enum Status { NOT_FOUND = -1, UNKNOWN = 0, UNDEFINED = 1, DETECTED = 2, TRACKED = 3, EXTENDED_TRACKED = 4 }
+
+		const float DistanceFromCamera = 10f;
+		readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
+		public Status CurrentStatus { get; private set; }
+		public string TrackableName { get { return name; } }
+
+		public void RegisterTrackableEventHandler(ITrackableEventHandler handler)
+		{
+			handlers.Add(handler);
+			handler.OnTrackableStateChanged(CurrentStatus, CurrentStatus);
+		}
+
+		/// <summary>Used by the host: the AR camera finds (TRACKED) or loses (NOT_FOUND) this target.</summary>
+		public void SetStatus(Status status)
+		{
+			Status previous = CurrentStatus;
+			CurrentStatus = status;
+			if (status == Status.TRACKED || status == Status.DETECTED || status == Status.EXTENDED_TRACKED)
+			{
+				var ar = FindObjectOfType(typeof(VuforiaAbstractBehaviour)) as VuforiaAbstractBehaviour;
+				Camera cam = ar != null ? ar.GetComponentInChildren<Camera>() : Camera.main;
+				if (cam != null)
+				{
+					transform.position = cam.transform.position + cam.transform.forward * DistanceFromCamera;
+					transform.rotation = cam.transform.rotation * Quaternion.Euler(-90f, 0f, 0f);
+				}
+			}
+			foreach (ITrackableEventHandler h in handlers.ToArray()) h.OnTrackableStateChanged(previous, status);
+		}
+	}
+
+	public class CameraDevice
+	{
+		public enum CameraDirection { CAMERA_DEFAULT, CAMERA_BACK, CAMERA_FRONT }
+		public enum FocusMode { FOCUS_MODE_NORMAL, FOCUS_MODE_TRIGGERAUTO, FOCUS_MODE_CONTINUOUSAUTO, FOCUS_MODE_INFINITY, FOCUS_MODE_MACRO }
+
+		public static readonly CameraDevice Instance = new CameraDevice();
+		public bool Started { get; private set; }
+		public CameraDirection Direction { get; private set; }
+		public FocusMode Focus { get; private set; }
+
+		public bool Init(CameraDirection direction) { Direction = direction; return true; }
+		public bool Deinit() { Direction = CameraDirection.CAMERA_DEFAULT; return true; }
+		public bool Start() { Started = true; Debug.Log("Device camera started: " + Direction); return true; }
+		public bool Stop() { Started = false; return true; }
+		public bool SetFocusMode(FocusMode mode) { Focus = mode; return true; }
+	}
+
+	public abstract class Tracker
+	{
+		public bool IsActive { get; private set; }
+		public bool Start() { IsActive = true; return true; }
+		public void Stop() { IsActive = false; }
+	}
+	public class ObjectTracker : Tracker { }
+	public class MarkerTracker : Tracker { }
+
+	public class TrackerManager
+	{
+		public static readonly TrackerManager Instance = new TrackerManager();
+		readonly List<Tracker> trackers = new List<Tracker> { new ObjectTracker(), new MarkerTracker() };
+		public T GetTracker<T>() where T : Tracker { return trackers.OfType<T>().FirstOrDefault(); }
+	}
+
+	public static class VuforiaUnity
+	{
+		public enum VuforiaHint { HINT_MAX_SIMULTANEOUS_IMAGE_TARGETS, HINT_MAX_SIMULTANEOUS_OBJECT_TARGETS }
+		static readonly Dictionary<VuforiaHint, int> hints = new Dictionary<VuforiaHint, int>();
+		public static bool SetHint(VuforiaHint hint, int value) { hints[hint] = value; return true; }
+		public static int GetHint(VuforiaHint hint) { int v; return hints.TryGetValue(hint, out v) ? v : 0; }
+	}
+
+	public static class VuforiaRuntimeUtilities
+	{
+		public static bool IsVuforiaEnabled() { return true; }
+		public static bool IsPlayMode() { return false; }
+	}
+
+	[AttributeUsage(AttributeTargets.Method)] public sealed class FactorySetter : Attribute { }
+	public interface IBehaviourComponentFactory { }
+	public static class BehaviourComponentFactory { public static IBehaviourComponentFactory Instance { get; set; } }
+	public class VuforiaBehaviourComponentFactory : IBehaviourComponentFactory { }
+
+	public interface IUnityPlayer { }
+	public class NullUnityPlayer : IUnityPlayer { }
+	public class AndroidUnityPlayer : IUnityPlayer { }
+	public class IOSUnityPlayer : IUnityPlayer { }
+	public class PlayModeUnityPlayer : IUnityPlayer { }
+
+	public class VuforiaAbstractBehaviour : MonoBehaviour
+	{
+		public IUnityPlayer UnityPlayer { get; private set; }
+		public void SetUnityPlayerImplementation(IUnityPlayer player) { UnityPlayer = player; }
+	}
+
+	/// <summary>Keeps the AR camera across scene loads; a copy in a later scene removes itself.</summary>
+	public class KeepAliveAbstractBehaviour : MonoBehaviour
+	{
+		static KeepAliveAbstractBehaviour instance;
+		void Awake()
+		{
+			if (instance != null && instance != this) { Destroy(gameObject); return; }
+			instance = this;
+			DontDestroyOnLoad(gameObject);
+		}
+	}
+
+	public class DatabaseLoadBehaviour : MonoBehaviour
+	{
+		public void AddOSSpecificExternalDatasetSearchDirs() { Debug.Log("Dataset search dir: " + Application.persistentDataPath + "/QCAR"); }
+	}
+
+	public class WireframeBehaviour : MonoBehaviour { }
+	public class MaskOutAbstractBehaviour : MonoBehaviour { public Material maskMaterial; }
+	public class TurnOffAbstractBehaviour : MonoBehaviour { }
+	public class MarkerAbstractBehaviour : TrackableBehaviour { }
+	public class MultiTargetAbstractBehaviour : TrackableBehaviour { }
+	public class ObjectTargetAbstractBehaviour : TrackableBehaviour { }
+	public class WordAbstractBehaviour : TrackableBehaviour { }
+	public class PropAbstractBehaviour : TrackableBehaviour { }
+	public class SurfaceAbstractBehaviour : TrackableBehaviour { }
+	public class VirtualButtonAbstractBehaviour : MonoBehaviour { }
+	public class WebCamAbstractBehaviour : MonoBehaviour { }
+	public class VideoTextureRendererAbstractBehaviour : MonoBehaviour { }
+	public class VideoBackgroundAbstractBehaviour : MonoBehaviour { }
+	public class UserDefinedTargetBuildingAbstractBehaviour : MonoBehaviour { }
+	public class TextRecoAbstractBehaviour : MonoBehaviour { }
+	public class SmartTerrainTrackerAbstractBehaviour : MonoBehaviour { }
+	public class ReconstructionAbstractBehaviour : MonoBehaviour { }
+	public class ReconstructionFromTargetAbstractBehaviour : MonoBehaviour { }
+}
