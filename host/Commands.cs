@@ -54,9 +54,10 @@ namespace Host
 						Frames(1);
 						break;
 					case "type":
-						int split = rest.IndexOf(' ');
-						var input = Find(split < 0 ? rest : rest.Substring(0, split)).GetComponent<UIInput>();
-						input.value = split < 0 ? string.Empty : rest.Substring(split + 1);
+						int split = rest.Length;
+						while (split > 0 && !Exists(rest.Substring(0, split))) split = rest.LastIndexOf(' ', split - 1);
+						var input = Find(rest.Substring(0, Math.Max(split, 0))).GetComponent<UIInput>();
+						input.value = split < rest.Length ? rest.Substring(split + 1) : string.Empty;
 						if (input.label != null) input.label.text = input.value;
 						Frames(1);
 						break;
@@ -110,6 +111,12 @@ namespace Host
 			}
 			Input.Feed();
 			Frames(1);
+		}
+
+		static bool Exists(string path)
+		{
+			try { Find(path); return true; }
+			catch (ArgumentException) { return false; }
 		}
 
 		/// <summary>An object by scene path ("UI Root/Options/MusicToggle"), active or not.</summary>

@@ -10,7 +10,7 @@ namespace Host
 		public static GameObject Node(string name, GameObject parent, params Type[] components)
 		{
 			var go = new GameObject(name, components);
-			if (parent != null) go.transform.parent = parent.transform;
+			if (parent != null) go.transform.SetParent(parent.transform, false);
 			return go;
 		}
 

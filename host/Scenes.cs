@@ -9,15 +9,17 @@ namespace Host
 {
 	public static partial class Scenes
 	{
-		public static readonly Texture2D variantTexture = Texture("title_logo");
+		/// <summary>The texture whose pixels LanguageDictionary swaps per language.</summary>
+		public static Texture2D variantTexture;
 
 		public static void RegisterAll()
 		{
+			variantTexture = Texture("title_logo");
 			Resources.Register("flag_English", Texture("flag_English"));
 			Resources.Register("flag_German", Texture("flag_German"));
 			Resources.Register("title_logo-English", Texture("title_logo-English"));
 			Resources.Register("title_logo-German", Texture("title_logo-German"));
-			Resources.Register("LanguageTextures/German/title_logo", Texture("title_logo"));
+			Resources.Register("LanguageTextures/German/title_logo", new Texture2D(8, 8));
 			Resources.Register("TrackingBoop", Clip("TrackingBoop", 0.3f));
 			Engine.RegisterScene("preloadload", Preloader);
 			Engine.RegisterScene("Landing", Landing);

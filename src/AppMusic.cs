@@ -59,7 +59,7 @@ public class AppMusic : MonoBehaviour {
 	}
 	
 	public void ToggleMusic (bool _on) {
-		SetVolume (_on ? startVolume : 0f, true);
+		SetVolume (_on ? 1f : 0f, true);
 		
 		PlayerPrefs.SetInt ("Options_Music", _on ? 1 : 0);
 		PlayerPrefs.Save ();

@@ -163,8 +163,9 @@ namespace UnityEngine
 			readonly float start = Engine.time;
 			internal override void Poll()
 			{
-				progress = Mathf.Clamp01((Engine.time - start) / 0.2f);
-				isDone = progress >= 1f;
+				float p = Mathf.Clamp01((Engine.time - start) / 0.2f);
+				progress = p;
+				isDone = p >= 1f;
 			}
 		}
 	}

@@ -143,7 +143,7 @@ namespace UnityEngine
 			}
 			set { this = Euler(value); }
 		}
-		static float Repeat360(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
+		static float Repeat360(float a) { a %= 360f; return (a < 0 ? a + 360f : a) + 0f; }
 		public static Quaternion Inverse(Quaternion q) { return From(System.Numerics.Quaternion.Inverse(q.N)); }
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return From(System.Numerics.Quaternion.Lerp(a.N, b.N, Mathf.Clamp01(t))); }
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return From(System.Numerics.Quaternion.Slerp(a.N, b.N, Mathf.Clamp01(t))); }
