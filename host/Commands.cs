@@ -46,7 +46,7 @@ namespace Host
 					case "pinch":
 						float d = F(words[1]) / 2f;
 						var c = new Vector2(Screen.width / 2f, Screen.height / 2f);
-						var apart = new Vector2(100, 0);
+						var apart = new Vector2(Math.Abs(d) + 100, 0);
 						Touch(new[] { c - apart, c + apart }, new[] { c - apart - new Vector2(d, 0), c + apart + new Vector2(d, 0) });
 						break;
 					case "key":

@@ -24,7 +24,7 @@ namespace Host
 			Engine.RegisterScene("preloadload", Preloader);
 			Engine.RegisterScene("Landing", Landing);
 			Engine.RegisterScene("ForceMemoryDumpScene", MemoryDump);
-			Engine.RegisterScene("BookMode", () => { });
+			Engine.RegisterScene("BookMode", BookMode);
 			Engine.RegisterScene("ToyMode", () => { });
 			Engine.RegisterScene("VRMode", () => { });
 		}

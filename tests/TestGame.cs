@@ -17,8 +17,8 @@ public class TestGame
 	readonly StringWriter output = new StringWriter();
 	readonly Commands commands;
 
-	/// <summary>The project's static fields as the game starts, collections copied.</summary>
-	static readonly Dictionary<FieldInfo, object> initialStatics = typeof(LanguageDictionary).Assembly.GetTypes()
+	/// <summary>The static fields of the game and the stand-ins as the game starts (gesture and billing subscribers too), collections copied.</summary>
+	static readonly Dictionary<FieldInfo, object> initialStatics = typeof(LanguageDictionary).Assembly.GetTypes().Concat(typeof(Engine).Assembly.GetTypes())
 		.Where(t => !t.IsGenericTypeDefinition)
 		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 		.Where(f => !f.IsLiteral && !f.IsInitOnly)

@@ -81,8 +81,8 @@ namespace UnityEngine
 			time += FrameTime;
 			Input.BeginFrame();
 			foreach (MonoBehaviour mb in Behaviours()) StartIfNeeded(mb);
-			FingerGestures.ProcessFrame();
-			UICamera.ProcessFrame();
+			Guard(FingerGestures.ProcessFrame);
+			Guard(UICamera.ProcessFrame);
 			foreach (MonoBehaviour mb in Behaviours()) if (Runs(mb)) { StartIfNeeded(mb); Call(mb, "Update", null); }
 			StepCoroutines(false);
 			foreach (Invocation inv in invokes.ToArray())
@@ -106,6 +106,13 @@ namespace UnityEngine
 				if (op != null) { op.progress = 1f; op.isDone = true; }
 			}
 			Input.EndFrame();
+		}
+
+		/// <summary>A library's frame step: an exception a handler throws is logged, as the engine does.</summary>
+		static void Guard(Action step)
+		{
+			try { step(); }
+			catch (Exception e) { Debug.LogException(e); }
 		}
 
 		static bool Runs(MonoBehaviour mb) { return mb.onEnabled && !mb.destroyed; }

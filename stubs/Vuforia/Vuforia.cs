@@ -29,22 +29,28 @@ namespace Vuforia
 			handler.OnTrackableStateChanged(CurrentStatus, CurrentStatus);
 		}
 
+		bool Found { get { return CurrentStatus == Status.TRACKED || CurrentStatus == Status.DETECTED || CurrentStatus == Status.EXTENDED_TRACKED; } }
+
 		/// <summary>Used by the host: the AR camera finds (TRACKED) or loses (NOT_FOUND) this target.</summary>
 		public void SetStatus(Status status)
 		{
 			Status previous = CurrentStatus;
 			CurrentStatus = status;
-			if (status == Status.TRACKED || status == Status.DETECTED || status == Status.EXTENDED_TRACKED)
-			{
-				var ar = FindObjectOfType(typeof(VuforiaAbstractBehaviour)) as VuforiaAbstractBehaviour;
-				Camera cam = ar != null ? ar.GetComponentInChildren<Camera>() : Camera.main;
-				if (cam != null)
-				{
-					transform.position = cam.transform.position + cam.transform.forward * DistanceFromCamera;
-					transform.rotation = cam.transform.rotation * Quaternion.Euler(-90f, 0f, 0f);
-				}
-			}
+			Place();
 			foreach (ITrackableEventHandler h in handlers.ToArray()) h.OnTrackableStateChanged(previous, status);
+		}
+
+		/// <summary>While found, the tracker keeps the target in front of the AR camera, facing it.</summary>
+		void Update() { Place(); }
+
+		void Place()
+		{
+			if (!Found) return;
+			var ar = FindObjectOfType(typeof(VuforiaAbstractBehaviour)) as VuforiaAbstractBehaviour;
+			Camera cam = ar != null ? ar.GetComponentInChildren<Camera>() : Camera.main;
+			if (cam == null) return;
+			transform.position = cam.transform.position + cam.transform.forward * DistanceFromCamera;
+			transform.rotation = cam.transform.rotation * Quaternion.Euler(-90f, 0f, 0f);
 		}
 	}
 
