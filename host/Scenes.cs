@@ -25,7 +25,7 @@ namespace Host
 			Engine.RegisterScene("Landing", Landing);
 			Engine.RegisterScene("ForceMemoryDumpScene", MemoryDump);
 			Engine.RegisterScene("BookMode", BookMode);
-			Engine.RegisterScene("ToyMode", () => { });
+			Engine.RegisterScene("ToyMode", ToyMode);
 			Engine.RegisterScene("VRMode", () => { });
 		}
 

@@ -34,6 +34,8 @@ public class DTQuestions : MonoBehaviour {
 
 	public static List<QA> answeredQuestions;
 	private static QA activeQuestion;
+	private static string activeCategory;
+	private static int activeIndex;
 	
 	void Awake () {
 		i = this;
@@ -100,6 +102,19 @@ public class DTQuestions : MonoBehaviour {
 		NGUITools.PlaySound(correctSound);
 		content.SetActive(false);
 		answeredQuestions.Add(activeQuestion);
+		
+		//  Save the answered question
+		var fileStream = File.Open(SAVED_QUESTIONS_PATH, FileMode.Append);
+		var writer = new BinaryWriter(fileStream);
+		
+		var categoryChars = activeCategory.ToCharArray();
+		writer.Write(categoryChars.Length);
+		writer.Write(categoryChars);
+		writer.Write(activeIndex);
+		writer.Flush();
+		
+		writer.Close();
+		fileStream.Close();
 		activeQuestion = null;
 		if (DigitalToyUI.i) DigitalToyUI.i.AnimateLastCrate();
 	}
@@ -114,18 +129,8 @@ public class DTQuestions : MonoBehaviour {
 	}
 	
 	public static void SetQuestion(string category, int index) {
-		//  Save that we're doing a question
-		var fileStream = File.Open(SAVED_QUESTIONS_PATH, FileMode.Append);
-		var writer = new BinaryWriter(fileStream);
-		
-		var categoryChars = category.ToCharArray();
-		writer.Write(categoryChars.Length);
-		writer.Write(categoryChars);
-		writer.Write(index);
-		writer.Flush();
-		
-		writer.Close();
-		fileStream.Close();
+		activeCategory = category;
+		activeIndex = index;
 		
 		if (!questions.ContainsKey(category)) {
 			Debug.Log(string.Format("Question Category '{0}' not found.",category));

@@ -143,6 +143,12 @@ public class BookModeTests
 		Assert.StartsWith("Strong back legs", TestGame.Get<UILabel>(Info + "/Description/Text").text);
 		Assert.True(TestGame.Get<UIToggle>(Viewer + "/ObjectPivot/Grasshopper(Clone)/Labels/Legs").value);
 		Assert.True(TestGame.Find(Info + "/LabelsToggle").activeSelf);
+		game.Run("click " + Info + "/LabelsToggle");
+		Assert.False(TestGame.Get<UILabel>(Viewer + "/ObjectPivot/Grasshopper(Clone)/Labels/Wings/Text").enabled);
+		Assert.False(TestGame.Get<Animation>(Viewer + "/ObjectPivot/Grasshopper(Clone)/Labels").isPlaying);
+		game.Run("click " + Info + "/LabelsToggle");
+		Assert.True(TestGame.Get<UILabel>(Viewer + "/ObjectPivot/Grasshopper(Clone)/Labels/Wings/Text").enabled);
+		Assert.True(TestGame.Get<Animation>(Viewer + "/ObjectPivot/Grasshopper(Clone)/Labels").IsPlaying("Pulse"));
 		game.Run("click " + Viewer + "/ObjectPivot/Grasshopper(Clone)/Labels/Legs", "frames 1");
 		Assert.Equal("Fun Fact", TestGame.Get<UILabel>(Info + "/Header").text);
 		Assert.Equal(TestGame.Get<UILabel>(Info + "/Header").text, TestGame.Get<UILabel>(Viewer + "/VerticalInfo/Header").text);

@@ -152,11 +152,12 @@ public class UIInput : MonoBehaviour
 	public string value { get { return text; } set { text = value; } }
 }
 
-/// <summary>Turns a tap (a touch that goes down and up without moving far) into OnClick on the nearest collider its camera hits.</summary>
+/// <summary>Turns a tap (a touch that goes down and up on the same collider without moving far) into OnClick on it.</summary>
 public class UICamera : MonoBehaviour
 {
 	static Vector2 downAt;
 	static bool moved;
+	static GameObject pressed;
 
 	public static Camera mainCamera
 	{
@@ -167,20 +168,23 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
-	internal static void ProcessFrame()
+	/// <summary>The nearest collider under the touch that a UI camera sees.</summary>
+	static GameObject Hit()
 	{
-		if (Input.GetMouseButtonDown(0)) { downAt = Input.mousePosition; moved = false; }
-		if (Input.GetMouseButton(0) && Vector2.Distance(downAt, Input.mousePosition) > 10f) moved = true;
-		if (!Input.GetMouseButtonUp(0) || moved) return;
 		foreach (UICamera ui in FindObjectsOfType(typeof(UICamera)).Cast<UICamera>().Where(c => c.enabled && c.camera != null && c.camera.enabled).OrderByDescending(c => c.camera.depth))
 		{
 			RaycastHit hit;
-			if (Physics.Raycast(ui.camera.ScreenPointToRay(Input.mousePosition), out hit))
-			{
-				hit.collider.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-				return;
-			}
+			if (Physics.Raycast(ui.camera.ScreenPointToRay(Input.mousePosition), out hit)) return hit.collider.gameObject;
 		}
+		return null;
+	}
+
+	internal static void ProcessFrame()
+	{
+		if (Input.GetMouseButtonDown(0)) { downAt = Input.mousePosition; moved = false; pressed = Hit(); }
+		if (Input.GetMouseButton(0) && Vector2.Distance(downAt, Input.mousePosition) > 10f) moved = true;
+		if (Input.GetMouseButtonUp(0) && !moved && pressed != null && Hit() == pressed)
+			pressed.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 }
 

@@ -19,6 +19,9 @@ namespace Vuforia
 		public enum Status { NOT_FOUND = -1, UNKNOWN = 0, UNDEFINED = 1, DETECTED = 2, TRACKED = 3, EXTENDED_TRACKED = 4 }
 
 		const float DistanceFromCamera = 10f;
+		/// <summary>Sideways offsets of the targets found at the same time, so that they do not overlap.</summary>
+		static readonly float[] slotOffsets = { 0f, -6f, 6f, -12f, 12f };
+		static readonly List<TrackableBehaviour> slots = new List<TrackableBehaviour>();
 		readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 		public Status CurrentStatus { get; private set; }
 		public string TrackableName { get { return name; } }
@@ -36,6 +39,12 @@ namespace Vuforia
 		{
 			Status previous = CurrentStatus;
 			CurrentStatus = status;
+			for (int i = 0; i < slots.Count; i++) if (slots[i] == null || !slots[i].Found) slots[i] = null;
+			if (Found && !slots.Contains(this))
+			{
+				int free = slots.IndexOf(null);
+				if (free < 0) slots.Add(this); else slots[free] = this;
+			}
 			Place();
 			foreach (ITrackableEventHandler h in handlers.ToArray()) h.OnTrackableStateChanged(previous, status);
 		}
@@ -49,7 +58,8 @@ namespace Vuforia
 			var ar = FindObjectOfType(typeof(VuforiaAbstractBehaviour)) as VuforiaAbstractBehaviour;
 			Camera cam = ar != null ? ar.GetComponentInChildren<Camera>() : Camera.main;
 			if (cam == null) return;
-			transform.position = cam.transform.position + cam.transform.forward * DistanceFromCamera;
+			float side = slotOffsets[Math.Min(slots.IndexOf(this), slotOffsets.Length - 1)];
+			transform.position = cam.transform.position + cam.transform.forward * DistanceFromCamera + cam.transform.right * side;
 			transform.rotation = cam.transform.rotation * Quaternion.Euler(-90f, 0f, 0f);
 		}
 	}
