@@ -131,12 +131,17 @@ namespace Host
 			throw new ArgumentException("no object at " + path);
 		}
 
-		/// <summary>Where the object appears on screen: through the UI camera for widgets, else Camera.main.</summary>
+		/// <summary>Where the object appears on screen: through the UI camera for widgets, else through the first camera that sees it (Camera.main first).</summary>
 		public static Vector2 ScreenPoint(GameObject go)
 		{
-			bool ui = go.transform.GetComponentInParents<UIRoot>() != null;
-			Camera cam = ui ? UICamera.mainCamera : Camera.main;
-			return cam.WorldToScreenPoint(go.transform.position);
+			if (go.transform.GetComponentInParents<UIRoot>() != null) return UICamera.mainCamera.WorldToScreenPoint(go.transform.position);
+			var cams = new[] { Camera.main }.Concat(UnityEngine.Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>()).Where(c => c != null && c.enabled);
+			foreach (Camera cam in cams)
+			{
+				Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+				if (p.z > 0 && p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height) return p;
+			}
+			return Camera.main.WorldToScreenPoint(go.transform.position);
 		}
 
 		static string Show(GameObject go)

@@ -28,8 +28,8 @@ namespace Host
 		/// <summary>The UI root at 2 / activeHeight scale with its orthographic UI camera.</summary>
 		public static GameObject UIRoot()
 		{
-			// away from the AR world, so that rays through the UI camera meet only widgets
-			GameObject root = Node("UI Root", null, new Vector3(0, -1000, 0), typeof(UIRoot));
+			// above the 3D world (200 up, where GyroCameraController expects it), so that rays through the UI camera meet only widgets
+			GameObject root = Node("UI Root", null, new Vector3(0, 200, 0), typeof(UIRoot));
 			root.transform.localScale = Vector3.one * (2f / root.GetComponent<UIRoot>().activeHeight);
 			GameObject cam = Node("Camera", root, new Vector3(0, 0, -500), typeof(Camera), typeof(UICamera));
 			cam.GetComponent<Camera>().orthographic = true;

@@ -26,7 +26,7 @@ namespace Host
 			Engine.RegisterScene("ForceMemoryDumpScene", MemoryDump);
 			Engine.RegisterScene("BookMode", BookMode);
 			Engine.RegisterScene("ToyMode", ToyMode);
-			Engine.RegisterScene("VRMode", () => { });
+			Engine.RegisterScene("VRMode", VRMode);
 		}
 
 		/// <summary>The AR camera rig, kept alive across scenes.</summary>

@@ -20,7 +20,7 @@ public class VRModeInput : MonoBehaviour {
 	
 	void OnTap(Vector2 _fingerPos)
 	{
-		if(Viewer.isActive || skipFingerUp || tutorialObject.activeSelf)
+		if(Viewer.isActive || skipFingerUp || (tutorialObject != null && tutorialObject.activeSelf))
 		{
 			return;
 		}

@@ -20,7 +20,8 @@ public class EventDelegate
 		{
 			if (d.target == null) continue;
 			MethodInfo m = d.target.GetType().GetMethod(d.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			m.Invoke(d.target, null);
+			try { m.Invoke(d.target, null); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 		}
 	}
 }

@@ -85,7 +85,8 @@ namespace UnityEngine
 	public class Gyroscope
 	{
 		public bool enabled;
-		public Quaternion attitude = Quaternion.identity;
+		/// <summary>Fed by the host; at start the device is held upright.</summary>
+		public Quaternion attitude = Quaternion.Euler(90f, 0f, 0f);
 	}
 
 	/// <summary>Mouse or first touch, and keys, as the host feeds them for the next frame.</summary>
