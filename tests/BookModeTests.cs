@@ -14,13 +14,7 @@ public class BookModeTests
 	const string Tracking = "UI Root/Menu_Tracking";
 
 	/// <summary>From the Landing menu into BookMode, tutorial still open.</summary>
-	static TestGame InBook()
-	{
-		var game = new TestGame();
-		game.Run("frames 4", "click UI Root/Landing/Intro/StartButton", "click UI Root/Landing/Selection/BookButton", "frames 3");
-		Assert.Equal("BookMode", Application.loadedLevelName);
-		return game;
-	}
+	static TestGame InBook() { return TestGame.InMode("BookButton", "BookMode"); }
 
 	static TestGame Tracked(string page)
 	{
@@ -158,12 +152,17 @@ public class BookModeTests
 		game.Run("click " + Info + "/Voiceover");
 		Assert.False(TestGame.Get<AudioSource>(Viewer).isPlaying);
 
+		Transform pivot = TestGame.Find(Viewer + "/ObjectPivot").transform;
+		Quaternion before = pivot.localRotation;
+		game.Run("drag 300 300 -80 0");
+		Assert.NotEqual(before, pivot.localRotation);
+		Assert.Null(TestGame.Find(Viewer).transform.Find("DragPinchTutorial"));
+
 		game.Run("click " + Viewer + "/Zoom", "frames 1");
 		Assert.True(TestGame.Find(Viewer + "/CameraPanel").activeSelf);
 		Assert.False(TestGame.Find(Info).activeSelf);
 		Assert.True(TestGame.Find(Viewer + "/CameraPanel/ZoomJoystick").activeSelf);
 		Assert.True(TestGame.Find(Viewer + "/CameraPanel/Toggle_Skeleton").activeSelf);
-		Transform pivot = TestGame.Find(Viewer + "/ObjectPivot").transform;
 		Assert.True(pivot.Cast<Transform>().Single(t => t.gameObject.activeSelf).GetComponent<ViewerJoystickCreature>() != null);
 		game.Run("click " + Viewer + "/CameraPanel/Toggle_BeIt");
 		Assert.Equal("BeIt", pivot.Cast<Transform>().Single(t => t.gameObject.activeSelf).GetChild(0).name);

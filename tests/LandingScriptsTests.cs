@@ -9,17 +9,10 @@ public class LandingScriptsTests
 	const string Selection = "UI Root/Landing/Selection";
 	const string Layout = "UI Root/Layout";
 
-	static TestGame AtLanding()
-	{
-		var game = new TestGame();
-		game.Run("frames 4");
-		return game;
-	}
-
 	[Fact]
 	public void LayoutFollowsTheScreenSize()
 	{
-		var game = AtLanding();
+		var game = TestGame.AtLanding();
 		game.Run("screen 600 1200", "frames 1");
 		// activeHeight 720 over a 1200 high screen: 600 wide is 360 units
 		Assert.Equal(360, TestGame.Get<UISprite>(Layout + "/Background").width);
@@ -41,7 +34,7 @@ public class LandingScriptsTests
 	[Fact]
 	public void DecorationsMoveWithTime()
 	{
-		var game = AtLanding();
+		var game = TestGame.AtLanding();
 		Assert.Contains(TestGame.Get<UILabel>(Intro + "/FunFact").text, new[] { "Ants can lift many times their weight.", "Bees dance to show the way.", "Fireflies glow to find each other." });
 		Assert.True(TestGame.Find(Intro + "/Tips/Tip1").activeSelf);
 		Vector3 startScale = TestGame.Find(Intro + "/StartButton").transform.localScale;
@@ -65,7 +58,7 @@ public class LandingScriptsTests
 	[Fact]
 	public void ClicksShowHideAndCopy()
 	{
-		var game = AtLanding();
+		var game = TestGame.AtLanding();
 		UILabel title = TestGame.Get<UILabel>(Intro + "/Title");
 		title.alpha = 0.3f;
 		TestGame.Get<ColorWrapper>(Layout + "/Tint").color = new Color(0.5f, 0.8f, 1f, 1f);

@@ -11,14 +11,6 @@ public class StartTests
 	const string Options = "UI Root/Options";
 	const string Unlock = "UI Root/Options/Unlock/KeyEntry";
 
-	static TestGame AtLanding()
-	{
-		var game = new TestGame();
-		game.Run("frames 4");
-		Assert.Equal("Landing", Application.loadedLevelName);
-		return game;
-	}
-
 	[Fact]
 	public void PreloaderShowsProgressThenListsLanguagesAndSavesTheChoice()
 	{
@@ -58,7 +50,7 @@ public class StartTests
 	[Fact]
 	public void UnlockPanelRefusesCodesAndUnpaidPurchases()
 	{
-		var game = AtLanding();
+		var game = TestGame.AtLanding();
 		game.Run("click UI Root/Landing/Intro/OptionsButton", "click " + Options + "/UnlockButton", "type " + Unlock + "/CodeEntry ABCD-1234", "click " + Unlock + "/Submit");
 		Assert.Equal("Checking", TestGame.Get<UILabel>(Unlock + "/CodeEntry/Label").text);
 		game.Run("frames 2");
@@ -78,7 +70,7 @@ public class StartTests
 	[Fact]
 	public void PaidPurchaseAuthorisesTheDeviceAndRemovesThePanel()
 	{
-		var game = AtLanding();
+		var game = TestGame.AtLanding();
 		game.Run("click UI Root/Landing/Intro/OptionsButton", "click " + Options + "/UnlockButton");
 		// test code only: the store answers paid to the panel's purchase handler
 		var auth = TestGame.Get<AuthCheck>("UI Root/Options/Unlock");
@@ -93,7 +85,7 @@ public class StartTests
 	[Fact]
 	public void TranslationsTexturesAndFlagsFollowTheLanguage()
 	{
-		var game = AtLanding();
+		var game = TestGame.AtLanding();
 		Assert.Equal("~ BUGS BOOK ~", TestGame.Get<UILabel>("UI Root/Landing/Intro/Title").text);
 		Assert.Equal("title_logo-English", TestGame.Get<UITexture>("UI Root/Landing/Intro/Logo").mainTexture.name);
 		Assert.Equal("flag_English", TestGame.Get<UITexture>("UI Root/Landing/Intro/Flag").mainTexture.name);
@@ -116,7 +108,7 @@ public class StartTests
 	[Fact]
 	public void OptionsMusicAnswersAndSupportLinks()
 	{
-		var game = AtLanding();
+		var game = TestGame.AtLanding();
 		using (var w = new BinaryWriter(File.Open(DTQuestions.SAVED_QUESTIONS_PATH, FileMode.Create)))
 			foreach (string cat in new[] { "Ant", "Bee" }) { w.Write(cat.Length); w.Write(cat.ToCharArray()); w.Write(0); }
 		AudioSource music = AppMusic.i.musicSouce;
@@ -146,7 +138,7 @@ public class StartTests
 	[Fact]
 	public void MusicPlaysOnAcrossScenesAndFadesASoundIn()
 	{
-		var game = AtLanding();
+		var game = TestGame.AtLanding();
 		AppMusic music = AppMusic.i;
 		game.Run("click UI Root/Landing/Intro/OptionsButton", "click " + Options + "/ChangeLanguage", "frames 3", "click UI Root/LanguageSelection/NextButton", "frames 2");
 		Assert.Single(Engine.Roots, r => r.GetComponent<AppMusic>() != null);
@@ -172,7 +164,7 @@ public class StartTests
 	[InlineData("VRButton", "VRMode", BookCardToggle.BookOrCard.VRMode)]
 	public void ModeButtonsSetTheModeAndLoadItsScene(string button, string scene, BookCardToggle.BookOrCard mode)
 	{
-		var game = AtLanding();
+		var game = TestGame.AtLanding();
 		Assert.False(TestGame.Find("UI Root/Landing/Selection").activeSelf);
 		game.Run("click UI Root/Landing/Intro/StartButton", "click UI Root/Landing/Selection/" + button, "frames 1");
 		Assert.Equal(scene, Application.loadedLevelName);
@@ -182,7 +174,7 @@ public class StartTests
 	[Fact]
 	public void MemoryDumpUnloadsWithProgressThenOpensTheSelection()
 	{
-		var game = AtLanding();
+		var game = TestGame.AtLanding();
 		LandingScreen.skipToBookCardSelection = true;
 		Application.LoadLevel("ForceMemoryDumpScene");
 		game.Run("frames 4");

@@ -44,6 +44,24 @@ public class TestGame
 		}
 	}
 
+	/// <summary>A fresh game at the Landing menu.</summary>
+	public static TestGame AtLanding(string persistent = null)
+	{
+		var game = new TestGame(persistent: persistent);
+		game.Run("frames 4");
+		Assert.Equal("Landing", Application.loadedLevelName);
+		return game;
+	}
+
+	/// <summary>From the Landing menu into a mode's scene by its button.</summary>
+	public static TestGame InMode(string button, string scene, string persistent = null)
+	{
+		TestGame game = AtLanding(persistent);
+		game.Run("click UI Root/Landing/Intro/StartButton", "click UI Root/Landing/Selection/" + button, "frames 3");
+		Assert.Equal(scene, Application.loadedLevelName);
+		return game;
+	}
+
 	/// <summary>Runs host commands; returns what they printed.</summary>
 	public string Run(params string[] lines)
 	{

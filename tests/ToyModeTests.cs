@@ -13,9 +13,8 @@ public class ToyModeTests
 
 	static TestGame InToyMode(string persistent = null, params string[] cards)
 	{
-		var game = new TestGame(persistent: persistent);
-		game.Run("frames 4", "click UI Root/Landing/Intro/StartButton", "click UI Root/Landing/Selection/CardButton", "frames 3", "click UI Root/Menu_Tutorial/CloseTutorial", "frames 1");
-		Assert.Equal("ToyMode", Application.loadedLevelName);
+		TestGame game = TestGame.InMode("CardButton", "ToyMode", persistent);
+		game.Run("click UI Root/Menu_Tutorial/CloseTutorial", "frames 1");
 		Assert.Equal(5, Vuforia.VuforiaUnity.GetHint(Vuforia.VuforiaUnity.VuforiaHint.HINT_MAX_SIMULTANEOUS_IMAGE_TARGETS));
 		foreach (string card in cards) game.Run("track Card_" + card);
 		game.Run("frames 1");

@@ -10,13 +10,7 @@ public class VRModeTests
 	const string Unlock = "UI Root/VRUnlock";
 	const string Explore = "UI Root/ExploreUI";
 
-	static TestGame InVR(string persistent = null)
-	{
-		var game = new TestGame(persistent: persistent);
-		game.Run("frames 4", "click UI Root/Landing/Intro/StartButton", "click UI Root/Landing/Selection/VRButton", "frames 2");
-		Assert.Equal("VRMode", Application.loadedLevelName);
-		return game;
-	}
+	static TestGame InVR(string persistent = null) { return TestGame.InMode("VRButton", "VRMode", persistent); }
 
 	static TestGame Unlocked()
 	{

@@ -38,7 +38,6 @@ public class UILabel : UIWidget { public string text = string.Empty; }
 
 public class UISprite : UIWidget
 {
-	public string spriteName = string.Empty;
 	public float fillAmount = 1f;
 }
 

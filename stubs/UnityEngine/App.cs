@@ -10,11 +10,11 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
-	public enum SystemLanguage { English, German, Italian, Russian, Spanish, Greek, Chinese, Unknown }
+	public enum SystemLanguage { English, German }
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
 	public enum DeviceType { Unknown, Handheld, Console, Desktop }
 	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-	public enum KeyCode { None = 0, Escape = 27, Alpha1 = 49, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9 }
+	public enum KeyCode { None = 0, Escape = 27, Alpha1 = 49, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7 }
 	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -45,13 +45,11 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static string loadedLevelName { get { return Engine.loadedLevelName; } }
-		public static int loadedLevel { get { return Engine.loadedLevel; } }
 
 		/// <summary>The level loads at the end of this frame.</summary>
 		public static void LoadLevel(string name) { Engine.LoadLevel(name, null); }
 		public static void LoadLevel(int index) { Engine.LoadLevel(Engine.SceneName(index), null); }
 		public static AsyncOperation LoadLevelAsync(string name) { var op = new AsyncOperation(); Engine.LoadLevel(name, op); return op; }
-		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(Engine.SceneName(index)); }
 
 		/// <summary>The OS would open the URL; here it is logged.</summary>
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
@@ -79,7 +77,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return Engine.FrameTime; } }
 		public static float realtimeSinceStartup { get { return Engine.time; } }
 		public static float timeSinceLevelLoad { get { return Engine.time - Engine.levelLoadTime; } }
-		public static int frameCount { get { return Engine.frame; } }
 	}
 
 	public class Gyroscope
@@ -120,7 +117,6 @@ namespace UnityEngine
 		}
 		internal static void EndFrame() { }
 
-		public static int touchCount { get { return touches.Length; } }
 		public static bool GetMouseButton(int b) { return b == 0 && button; }
 		public static bool GetMouseButtonDown(int b) { return b == 0 && button && !buttonBefore; }
 		public static bool GetMouseButtonUp(int b) { return b == 0 && !button && buttonBefore; }
@@ -158,16 +154,14 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) { string v; int i; return Values.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue; }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void Save()
 		{
 			File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
 		}
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Warning, Log, Exception }
 
 	public static class Debug
 	{
@@ -185,7 +179,6 @@ namespace UnityEngine
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 		public string text { get { return bytes == null ? string.Empty : System.Text.Encoding.UTF8.GetString(bytes); } }
 
 		public WWW(string url)

@@ -26,8 +26,6 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 
-		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void Apply() { }
 
 		public byte[] EncodeToPNG()
@@ -71,7 +69,7 @@ namespace UnityEngine
 	{
 		public Shader shader;
 		public Texture mainTexture;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
+		public Vector2 mainTextureOffset;
 		public Color color = Color.white;
 		public int renderQueue = 2000;
 		Dictionary<string, float> floats = new Dictionary<string, float>();
@@ -84,7 +82,6 @@ namespace UnityEngine
 			shader = source.shader;
 			mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset;
-			mainTextureScale = source.mainTextureScale;
 			color = source.color;
 			renderQueue = source.renderQueue;
 			floats = new Dictionary<string, float>(source.floats);
@@ -99,21 +96,17 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; private set; }
-		public int samples { get; private set; }
-		public int channels { get; private set; }
-		public int frequency { get; private set; }
 
 		/// <summary>A silent clip of lengthSamples / frequency seconds.</summary>
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = lengthSamples / (float)frequency };
+			return new AudioClip { name = name, length = lengthSamples / (float)frequency };
 		}
 	}
 
 	public class TextAsset : Object
 	{
 		public string text { get; private set; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 		public TextAsset(string text) { this.text = text; }
 	}
 

@@ -12,9 +12,7 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
 		public float depth;
-		public int cullingMask = -1;
 		public Matrix4x4 projectionMatrix = Matrix4x4.identity;
 
 		/// <summary>The first enabled camera tagged MainCamera on an active object.</summary>

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 	public class MeshFilter : Component { }
 
 	public class Collider : Component
@@ -50,7 +49,6 @@ namespace UnityEngine
 	public enum ForceMode { Force, Impulse }
 	public class Rigidbody : Component
 	{
-		public bool isKinematic;
 		public void AddExplosionForce(float force, Vector3 position, float radius, float upwardsModifier, ForceMode mode) { }
 	}
 
@@ -61,15 +59,13 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
-		public bool loop, playOnAwake = true, mute;
+		public bool loop, playOnAwake = true;
 		float startedAt = -1f, pausedAt = -1f;
 
 		internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }
 		public void Play() { startedAt = Engine.time; pausedAt = -1f; }
 		public void Stop() { startedAt = -1f; pausedAt = -1f; }
 		public void Pause() { if (isPlaying) pausedAt = time; }
-		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { if (clip == null) clip = c; Play(); }
 		/// <summary>Seconds into the clip.</summary>
 		public float time
 		{
@@ -91,7 +87,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4 }
 
 	public class AnimationClip : Object
 	{
@@ -105,8 +101,6 @@ namespace UnityEngine
 		internal float startedAt = -1f;
 		public string name { get { return clip.name; } }
 		public float speed = 1f;
-		public float length { get { return clip.length; } }
-		public WrapMode wrapMode { get { return clip.wrapMode; } set { clip.wrapMode = value; } }
 		public float time { get { return startedAt < 0 ? 0f : (Engine.time - startedAt) * speed; } }
 		public bool enabled { get { return startedAt >= 0; } }
 		internal bool Playing
@@ -147,7 +141,6 @@ namespace UnityEngine
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
 		public void Stop() { foreach (AnimationState s in states) s.startedAt = -1f; }
-		public void Stop(string name) { var s = this[name]; if (s != null) s.startedAt = -1f; }
 		internal override void EngineAwake() { if (playAutomatically && clip != null) Play(clip.name); }
 	}
 

@@ -268,10 +268,6 @@ namespace UnityEngine
 		{
 			invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
 		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Any(i => i.owner == (object)owner && i.method == method);
-		}
 
 		internal static void Destroy(Object obj, float delay)
 		{
