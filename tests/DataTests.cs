@@ -53,6 +53,10 @@ public class DataTests
 		Assert.StartsWith("Ants smell", stale.definition);
 		Assert.Equal("Ant", stale.category);
 
+		var staleSub = new NodeInfo { category = "Ant", subCategory = "Jaws", intSub = 2 };
+		Assert.StartsWith("Strong jaws", staleSub.definition);
+		Assert.Equal("Mandibles", staleSub.subCategory);
+
 		var unset = new NodeInfo { category = "OldName", subCategory = "Legs" };
 		Assert.Equal(string.Empty, unset.definition);
 		Assert.Equal("none", unset.category);
