@@ -115,7 +115,6 @@ namespace UnityEngine
 			keys.UnionWith(keysFed);
 			keysFed.Clear();
 		}
-		internal static void EndFrame() { }
 
 		public static bool GetMouseButton(int b) { return b == 0 && button; }
 		public static bool GetMouseButtonDown(int b) { return b == 0 && button && !buttonBefore; }

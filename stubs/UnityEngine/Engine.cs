@@ -73,6 +73,7 @@ namespace UnityEngine
 			invokes.Clear();
 			destroys.Clear();
 			pendingLevel = null;
+			pendingOperation = null;
 		}
 
 		public static void RunFrame()
@@ -105,7 +106,6 @@ namespace UnityEngine
 				LoadNow(level, true);
 				if (op != null) { op.progress = 1f; op.isDone = true; }
 			}
-			Input.EndFrame();
 		}
 
 		/// <summary>A library's frame step: an exception a handler throws is logged, as the engine does.</summary>
