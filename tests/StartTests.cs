@@ -16,6 +16,8 @@ public class StartTests
 	{
 		var game = new TestGame();
 		Assert.Equal("Checking Data", TestGame.Get<UILabel>("UI Root/LoadingBar/ProgressLabel").text);
+		Assert.Equal(LanguageDictionary.progress, TestGame.Get<UISlider>("UI Root/LoadingBar/ProgressBar").value);
+		Assert.True(LanguageDictionary.progress > 0);
 		game.Run("frames 3", "click UI Root/Landing/Intro/OptionsButton", "click " + Options + "/ChangeLanguage", "frames 3");
 		Assert.Equal("preloadload", Application.loadedLevelName);
 		Assert.False(TestGame.Find("UI Root/LoadingBar").activeSelf);
