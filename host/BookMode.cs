@@ -118,32 +118,9 @@ namespace Host
 			Camera uiCam = ui.transform.Find("Camera").GetComponent<Camera>();
 
 			// menus the main controller switches
-			GameObject pause = Node("Menu_Pause", ui);
-			GameObject tracking = Off(Node("Menu_Tracking", ui));
-			GameObject digitalToy = Off(Node("Menu_DigitalToy", ui));
-			GameObject tutorial = Node("Menu_Tutorial", ui, typeof(BlockARWhileActive));
-			BookCardToggle assets = Add<BookCardToggle>(tutorial);
-			assets.bookModeAssets = new[] { Node("TutorialBook", tutorial) };
-			assets.cardModeAssets = new[] { Node("TutorialCard", tutorial) };
-			assets.vrModeAssets = new[] { Node("TutorialVR", tutorial) };
-			Add<HideShow>(Widget<UISprite>("CloseTutorial", tutorial, new Vector3(400, 300, 0), 80, 80)).HideThese = new[] { tutorial };
-			tutorial.transform.Find("CloseTutorial").GetComponent<HideShow>().ShowThese = new GameObject[0];
-			GameObject validation = Off(Node("LanguageValidation", ui));
-
-			GameObject main = Node("MainController", null, typeof(RefreshCamera));
-			MainController mc = Add<MainController>(main);
-			Add<TrackingBeep>(main).beep = Resources.Load("TrackingBoop") as AudioClip;
-			mc.menu_Pause = pause;
-			mc.menu_Tracking = tracking;
-			mc.menu_DigitalToy = digitalToy;
-			mc.menu_UnlockedVR = Off(Node("Menu_UnlockedVR", ui));
-			mc.menu_tutorial = tutorial;
-			mc.LanguageValidation = validation;
-			Button("HomeButton", tutorial, new Vector3(-400, 300, 0), mc, "BackToMenuFromTutorial");
-			Button("BackButton", pause, new Vector3(-400, 300, 0), mc, "BackToMenu");
-			mc.resetAnimButton = Widget<UISprite>("ResetButton", tracking, new Vector3(400, -300, 0), 80, 80);
-			Add<resetbutton>(mc.resetAnimButton);
-			mc.coverTrackingArrows = Off(Node("CoverArrows", tracking));
+			GameObject tutorial = Tutorial(ui);
+			MainController mc = Controller(ui, tutorial);
+			GameObject pause = mc.menu_Pause, tracking = mc.menu_Tracking;
 			Button("Next", mc.coverTrackingArrows, new Vector3(400, 0, 0), mc, "NextCover");
 			Button("Last", mc.coverTrackingArrows, new Vector3(-400, 0, 0), mc, "LastCover");
 			Scanline(pause);
@@ -161,7 +138,7 @@ namespace Host
 			BookCoverCycle cycle = Add<BookCoverCycle>(cover);
 			cycle.PrefabCycles = new[] { "Ant", "Grasshopper", "Grasshopper", "Ant" };
 			Node("Cover_TapMe", cover, typeof(UISprite));
-			TapMeBookMode tapMes = Add<TapMeBookMode>(main);
+			TapMeBookMode tapMes = Add<TapMeBookMode>(mc.gameObject);
 			tapMes.coverTapMe = Node("CoverHint", pause, typeof(UISprite));
 			tapMes.coverTapMe2 = cover.transform.Find("Cover_TapMe").gameObject;
 			tapMes.dataNodes = new System.Collections.Generic.List<DataNode>();
