@@ -27,6 +27,12 @@ namespace Host
 			return anim;
 		}
 
+		/// <summary>Gives a clip an event that the engine sends to the animated object's scripts when playback passes time.</summary>
+		static void Event(AnimationState state, float time, string function, int intParameter = 0, string stringParameter = null)
+		{
+			state.clip.AddEvent(new AnimationEvent { functionName = function, time = time, intParameter = intParameter, stringParameter = stringParameter });
+		}
+
 		/// <summary>A 3D label on a model: tapping it shows the label's text in the viewer.</summary>
 		static GameObject LabelNode(GameObject parent, string category, string subCategory, Vector3 pos)
 		{
@@ -60,6 +66,7 @@ namespace Host
 					n++;
 				}
 				LabelFlair flair = Add<LabelFlair>(go);
+				Event(Add<Animation>(go).AddClip("Entrance", 1f, WrapMode.Once), 0.5f, "ScaleLabelsIn");
 				flair.labelParticle = Node("Sparkle", go, typeof(ParticleSystem));
 				Add<AudioSource>(go).clip = Clip("Pop", 0.2f);
 				go.GetComponent<AudioSource>().playOnAwake = false;
@@ -131,6 +138,9 @@ namespace Host
 			mc.toyModeController = ToyMode(ui, tracking, mc, uiCam);
 			GameObject viewer = Viewer(ui, uiCam);
 			mc.menu_Viewer = viewer;
+			Viewer v = viewer.GetComponent<Viewer>();
+			v.showArrows = true;
+			v.arrows = new[] { Button("NextArrow", viewer, new Vector3(450, -150, 0), v, "NextViewer"), Button("LastArrow", viewer, new Vector3(-450, -150, 0), v, "LastViewer") };
 			PicturePrompt(ui);
 
 			// image targets: the cover and the pages
@@ -151,7 +161,7 @@ namespace Host
 			}
 			tapMes.bookTapMes = bookTapMes.ToArray();
 			tapMes.digitalToyTapMes = new GameObject[0];
-			viewer.GetComponent<Viewer>().bookMode = tapMes;
+			v.bookMode = tapMes;
 			Occluders();
 		}
 
@@ -176,7 +186,7 @@ namespace Host
 			GameObject word = Node("Word", null, typeof(MeshRenderer), typeof(TurnOffWordBehaviour));
 			Node("Text", word, typeof(MeshRenderer));
 			GameObject fx = Node("Effects", null);
-			Add<EnableFogWithObject>(Off(Node("Fog", fx)));
+			Add<EnableFogWithObject>(Node("Fog", fx));
 			Add<RenderQueue>(Quad("Glass", fx, Vector3.zero, null)).renderQueue = 3100;
 			Add<AnimateTextureColor>(fx).targetRenderer = fx.transform.Find("Glass").GetComponent<Renderer>();
 			fx.GetComponent<AnimateTextureColor>().alpha = 0.5f;
@@ -188,7 +198,9 @@ namespace Host
 			spawner.spawnPos = spawner.transform;
 			spawner.particles = new[] { Engine.MakeAsset(Node("Splash", null, typeof(ParticleSystem))) };
 			spawner.sounds = new[] { Clip("Splash", 0.5f) };
-			Add<ShatterMaker>(Off(Node("Shatter", fx)));
+			Event(Add<Animation>(spawner.gameObject).AddClip("Splash", 3f, WrapMode.Loop), 1f, "Spawn", 0);
+			// below the book, out of the cameras' way
+			Add<ShatterMaker>(Node("Shatter", fx, new Vector3(0, -100, 0)));
 			fx.transform.Find("Shatter").gameObject.AddComponent<MeshRenderer>();
 			GameObject depthCam = Node("DepthCamera", fx, typeof(Camera), typeof(MatchCameraDimensions));
 			depthCam.GetComponent<MatchCameraDimensions>().cameraToMatch = ARCameraController.i.toggleCameras[0];

@@ -28,7 +28,7 @@ namespace Host
 			{
 				switch (words[0])
 				{
-					case "quit": return false;
+					case "quit": Engine.Quit(); return false;
 					case "wait": Frames(Mathf.RoundToInt(F(words[1]) / Engine.FrameTime)); break;
 					case "frames": Frames(int.Parse(words[1])); break;
 					case "click":

@@ -81,6 +81,15 @@ namespace Host
 			return go;
 		}
 
+		/// <summary>A widget whose HideShow hides some objects and shows others on click.</summary>
+		public static GameObject Switch(string name, GameObject parent, Vector3 pos, GameObject[] hide, GameObject[] show)
+		{
+			HideShow go = Add<HideShow>(Widget<UISprite>(name, parent, pos, 160, 60));
+			go.HideThese = hide;
+			go.ShowThese = show;
+			return go.gameObject;
+		}
+
 		public static GameObject Toggle(string name, GameObject parent, Vector3 pos, MonoBehaviour target, string method)
 		{
 			GameObject go = Widget<UISprite>(name, parent, pos, 80, 80);

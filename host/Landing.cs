@@ -102,17 +102,24 @@ namespace Host
 		/// <summary>The language unlock panel: a code, or the purchase through billing.</summary>
 		static void Unlock(GameObject options)
 		{
-			GameObject unlock = Off(Node("Unlock", options));
+			// in front of Options' own buttons, so that taps reach the panel's controls
+			GameObject unlock = Off(Node("Unlock", options, new Vector3(0, 0, -10)));
 			GameObject open = Widget<UISprite>("UnlockButton", options, new Vector3(0, -140, 0), 200, 60);
 			AuthHideShow opener = Add<AuthHideShow>(open);
 			opener.show = new[] { unlock };
 			opener.hide = new GameObject[0];
-			GameObject keyEntry = Node("KeyEntry", unlock);
-			GameObject keyHelp = Off(Node("KeyHelp", unlock));
-			GameObject block = Off(Node("InputBlock", unlock));
+			KeyEntry(unlock);
+		}
+
+		/// <summary>The code entry with Purchase and Restore, checked by an AuthCheck on panel.</summary>
+		static void KeyEntry(GameObject panel)
+		{
+			GameObject keyEntry = Node("KeyEntry", panel);
+			GameObject keyHelp = Off(Node("KeyHelp", panel));
+			GameObject block = Off(Node("InputBlock", panel));
 			UIInput input = Node("CodeEntry", keyEntry, typeof(UIInput)).GetComponent<UIInput>();
 			input.label = Label("Label", input.gameObject, Vector3.zero, string.Empty);
-			AuthCheck auth = Add<AuthCheck>(unlock);
+			AuthCheck auth = Add<AuthCheck>(panel);
 			auth.inputBlock = block;
 			auth.codeEntry = input;
 			auth.keyEntry = keyEntry;
@@ -123,6 +130,16 @@ namespace Host
 			AuthHideShow help = Add<AuthHideShow>(Widget<UISprite>("Help", keyEntry, new Vector3(300, 0, 0), 60, 60));
 			help.show = new[] { keyHelp };
 			help.hide = new[] { keyEntry };
+		}
+
+		/// <summary>What tracking shows for another language on a device not authorised: a backdrop that stops taps behind it, the unlock controls and a close button.</summary>
+		static GameObject LanguageValidation(GameObject ui)
+		{
+			GameObject panel = Off(Node("LanguageValidation", ui, new Vector3(0, 0, -10)));
+			Widget<UISprite>("Backdrop", panel, new Vector3(0, 0, 5), 4000, 4000);
+			KeyEntry(panel);
+			Switch("Close", panel, new Vector3(400, 300, 0), new[] { panel }, new GameObject[0]);
+			return panel;
 		}
 
 		/// <summary>Layout scripts that follow the screen size, and widgets that copy another.</summary>

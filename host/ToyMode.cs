@@ -22,7 +22,7 @@ namespace Host
 			mc.menu_DigitalToy = Off(Node("Menu_DigitalToy", ui));
 			mc.menu_UnlockedVR = Off(Node("Menu_UnlockedVR", ui));
 			mc.menu_tutorial = tutorial;
-			mc.LanguageValidation = Off(Node("LanguageValidation", ui));
+			mc.LanguageValidation = LanguageValidation(ui);
 			mc.resetAnimButton = Widget<UISprite>("ResetButton", mc.menu_Tracking, new Vector3(400, -300, 0), 80, 80);
 			Add<resetbutton>(mc.resetAnimButton);
 			mc.coverTrackingArrows = Off(Node("CoverArrows", mc.menu_Tracking));
@@ -57,10 +57,22 @@ namespace Host
 			dt.myGround = ground;
 			GameObject child = Node("Child", card);
 			GameObject bug = Node(name, child);
-			Animated(bug, toy[1]);
+			Animation action = Animated(bug, toy[1]);
+			action.playAutomatically = false;
 			GameObject model = Quad("Model", bug, Vector3.zero, Texture(name));
 			Animation modelAnim = Animated(model, "Idle", "Walk", toy[1]);
 			DigitalToyAnimationHelper helper = Add<DigitalToyAnimationHelper>(bug);
+			// the action clip plays the model's action, then sends it back to walking or idle
+			if (name == "Grasshopper")
+			{
+				Event(action[toy[1]], 0f, "GrasshopperSpitStart");
+				Event(action[toy[1]], 0.5f, "GrasshopperSpitDrop");
+				helper.grasshopperSpitBubble = Node("SpitBubble", bug);
+				Animated(helper.grasshopperSpitBubble, "Bubble").playAutomatically = false;
+				helper.grasshopperSplashParticle = Off(Node("Splash", bug, typeof(ParticleSystem)));
+			}
+			else Event(action[toy[1]], 0f, "ChildAnimation", stringParameter: toy[1]);
+			Event(action[toy[1]], 1f, "RevertAnimation");
 			helper.animationObject = model;
 			helper.objectAnimationNames = new[] { "Walk" };
 			helper.objectAnimationSpeedAdjustments = new[] { 1.5f };

@@ -60,7 +60,11 @@ namespace Host
 			look.zoomSlider.onChange.Add(new EventDelegate(look, "ZoomCamera"));
 			look.lookAroundPrompt = Off(Node("LookAroundPrompt", explore));
 			look.lookAroundPromptDeleteChild = Node("Arrows", look.lookAroundPrompt);
-			look.overrideVRObjects = new[] { Off(Node("Settings", ui)) };
+			Button("GotIt", look.lookAroundPrompt, new Vector3(0, -100, 0), look, "DeleteLookAroundPrompt");
+			GameObject settings = Off(Node("Settings", ui));
+			look.overrideVRObjects = new[] { settings };
+			Switch("SettingsButton", explore, new Vector3(400, 200, 0), new GameObject[0], new[] { settings });
+			Switch("Close", settings, new Vector3(400, 300, 0), new[] { settings }, new GameObject[0]);
 
 			VRModeInput input = Add<VRModeInput>(inputGo);
 			input.ExploreUI = explore;
@@ -83,11 +87,10 @@ namespace Host
 			Button("Buy", vr.promptUnlockMenus, new Vector3(-100, -200, 0), vr, "BuyVRMode");
 			Button("Restore", vr.promptUnlockMenus, new Vector3(100, -200, 0), vr, "RestorePurchases");
 			vr.tutorialMenu = input.tutorialObject = Off(Node("VRTutorial", unlock));
-			Button("Dismiss", vr.tutorialMenu, new Vector3(0, -200, 0), input, "DestroyTutorial");
+			// the unlock flow ends at Continue and Dismiss, which take the purchase screens away once unlocked
+			Button("Dismiss", vr.tutorialMenu, new Vector3(0, -200, 0), input, "DestroyTutorial").GetComponent<UIButton>().onClick.Add(new EventDelegate(vr, "DestroyPurchaseScreens"));
 			vr.unlockAcquiredMenu = Off(Node("UnlockAcquired", unlock));
-			HideShow next = Add<HideShow>(Widget<UISprite>("Continue", vr.unlockAcquiredMenu, new Vector3(0, -200, 0), 160, 60));
-			next.HideThese = new[] { vr.unlockAcquiredMenu };
-			next.ShowThese = new[] { vr.tutorialMenu };
+			Add<UIButton>(Switch("Continue", vr.unlockAcquiredMenu, new Vector3(0, -200, 0), new[] { vr.unlockAcquiredMenu }, new[] { vr.tutorialMenu })).onClick.Add(new EventDelegate(vr, "PromptDestoryIfUnlocked"));
 			vr.destroyIfUnlocked = new[] { Node("LockedBanner", unlock) };
 			Node("VRTarget", null, typeof(TrackableBehaviour), typeof(VRTracking));
 			viewer.GetComponent<Viewer>().VRTrackingObject = Off(Node("VRTrackingHint", ui));

@@ -21,6 +21,7 @@ namespace Host
 			GameObject pivot = Node("ObjectPivot", go, new Vector3(0, 0, 730), typeof(PositionByScreen), typeof(BoxCollider), typeof(LabelsDepthSorting));
 			pivot.GetComponent<BoxCollider>().size = new Vector3(300, 300, 10);
 			pivot.GetComponent<BoxCollider>().enabled = false;
+			pivot.GetComponent<LabelsDepthSorting>().startDepth = 10;
 			PositionByScreen pos = pivot.GetComponent<PositionByScreen>();
 			pos.setX = pos.setY = true;
 			Node("Placeholder", pivot);
@@ -77,6 +78,13 @@ namespace Host
 			ViewerDragPinchTutorial camDrag = Add<ViewerDragPinchTutorial>(Off(Node("CameraDragPinchTutorial", cam)));
 			camDrag.viewer = v;
 			v.cameraDragPinchTutorial = camDrag;
+			foreach (ViewerDragPinchTutorial demo in new[] { drag, camDrag })
+			{
+				// the demo drags left and right, zooms in and out, matches the pivot, then hides
+				AnimationState clip = Add<Animation>(demo.gameObject).AddClip("Demo", 6f, WrapMode.Once);
+				for (int stage = 0; stage <= 4; stage++) Event(clip, 0.5f + stage, "SetStage", stage);
+				Event(clip, 5.5f, "Disable");
+			}
 
 			ViewerVerticalInfoPanel vertical = Add<ViewerVerticalInfoPanel>(Node("VerticalInfo", go));
 			vertical.viewer = v;

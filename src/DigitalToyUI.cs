@@ -115,7 +115,7 @@ public class DigitalToyUI : MonoBehaviour {
 		
 		Debug.LogWarning( "Done" );
 		
-		cCrate.gameObject.SendMessage( "OnClick", SendMessageOptions.DontRequireReceiver );
+		if( cCrate != null ) cCrate.gameObject.SendMessage( "OnClick", SendMessageOptions.DontRequireReceiver );
 		
 	}
 	

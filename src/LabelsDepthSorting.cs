@@ -21,7 +21,7 @@ public class LabelsDepthSorting : MonoBehaviour {
     }
 
     void Update () {
-	if(refresh || (count != panels.Count)) {
+	if(refresh || (count != gameObject.GetComponentsInChildren<UIPanel>().Length)) {
 			refresh = false;
 			GetPanels(); // update the panels.
 		}

@@ -93,6 +93,12 @@ public class BookModeTests
 		game.Run("click UI Root/Menu_Tutorial/CloseTutorial", "key Alpha7", "track Page_Ant", "frames 1");
 		Assert.True(TestGame.Find("UI Root/LanguageValidation").activeSelf);
 		Assert.Null(TestGame.Find("Page_Ant").transform.Find("Ant(Clone)"));
+		// the panel stops taps on the page behind it and asks for a code
+		game.Run("tap Page_Ant", "frames 2", "type UI Root/LanguageValidation/KeyEntry/CodeEntry ABCD-1234", "click UI Root/LanguageValidation/KeyEntry/Submit", "frames 2");
+		Assert.False(TestGame.Find(Viewer).activeSelf);
+		Assert.Equal("Invalid", TestGame.Get<UILabel>("UI Root/LanguageValidation/KeyEntry/CodeEntry/Label").text);
+		game.Run("click UI Root/LanguageValidation/Close");
+		Assert.False(TestGame.Find("UI Root/LanguageValidation").activeSelf);
 		game.Run("track Cover", "frames 1");
 		Assert.Equal(1, TestGame.Find("Cover").transform.childCount);
 	}
@@ -132,6 +138,21 @@ public class BookModeTests
 		Assert.Equal("Grasshopper_Name", TestGame.Get<AudioSource>("NGUITools sound").clip.name);
 		Assert.NotNull(TestGame.Find(Viewer + "/ObjectPivot").transform.Find("GrasshopperScene(Clone)"));
 
+		// the drag/pinch demo's clip turns and zooms the object stage by stage, then hides the demo
+		Transform pivot = TestGame.Find(Viewer + "/ObjectPivot").transform;
+		Quaternion before = pivot.localRotation;
+		game.Run("wait 1");
+		Assert.NotEqual(before, pivot.localRotation);
+		game.Run("wait 5");
+		Assert.False(TestGame.Find(Viewer + "/DragPinchTutorial").activeSelf);
+
+		// the arrows page through the book
+		game.Run("click " + Viewer + "/NextArrow");
+		Assert.Equal("Ant", TestGame.Get<UILabel>(Info + "/Name").text);
+		Assert.StartsWith("Ants live in colonies", TestGame.Get<UILabel>(Info + "/Description/Text").text);
+		game.Run("click " + Viewer + "/LastArrow");
+		Assert.Equal("Grasshopper", TestGame.Get<UILabel>(Info + "/Name").text);
+
 		game.Run("click " + Info + "/Model", "click " + Viewer + "/ObjectPivot/Grasshopper(Clone)/Labels/Legs", "frames 1");
 		Assert.Equal("Legs", TestGame.Get<UILabel>(Info + "/Header").text);
 		Assert.StartsWith("Strong back legs", TestGame.Get<UILabel>(Info + "/Description/Text").text);
@@ -152,8 +173,8 @@ public class BookModeTests
 		game.Run("click " + Info + "/Voiceover");
 		Assert.False(TestGame.Get<AudioSource>(Viewer).isPlaying);
 
-		Transform pivot = TestGame.Find(Viewer + "/ObjectPivot").transform;
-		Quaternion before = pivot.localRotation;
+		Assert.Equal(10, TestGame.Get<UIPanel>(Viewer + "/ObjectPivot/Grasshopper(Clone)/LabelPanel").depth);
+		before = pivot.localRotation;
 		game.Run("drag 300 300 -80 0");
 		Assert.NotEqual(before, pivot.localRotation);
 		Assert.Null(TestGame.Find(Viewer).transform.Find("DragPinchTutorial"));
@@ -239,6 +260,10 @@ public class BookModeTests
 		Assert.False(TestGame.Get<UIToggle>(Tracking + "/ToyModeToggles/ToyModeOn").value);
 		Assert.False(TestGame.Find("UI Root/Menu_Tracking/ToyModeToggles").activeSelf);
 		Assert.False(ToyModeController.instance.toysActive);
+		// after the cover, a page shows its model again
+		game.Run("lose Cover", "track Page_Grasshopper", "frames 1");
+		Assert.True(TestGame.Find(Spawned("Grasshopper")).activeSelf);
+		Assert.False(toy.activeInHierarchy);
 	}
 
 	[Fact]
@@ -270,19 +295,13 @@ public class BookModeTests
 		game.Run("frames 1");
 		Assert.Equal(new Vector3(0, -2.5f, 5), fx.transform.Find("Ring/Stone0").localPosition);
 		Assert.Equal(new Vector3(5, -1.25f, 0), fx.transform.Find("Ring/Stone1").localPosition);
-		fx.GetComponentInChildren<SpawnParticles>().Spawn(0);
-		Assert.True(fx.transform.Find("Spawner/Splash(Clone)") != null);
-		Assert.True(fx.transform.Find("Spawner").GetComponent<AudioSource>().isPlaying);
+		// the spawner's looping clip spawns a splash with a sound every 3 seconds
+		for (int n = 0; n < 90 && !fx.transform.Find("Spawner").GetComponent<AudioSource>().isPlaying; n++) game.Run("frames 1");
+		Assert.NotNull(fx.transform.Find("Spawner/Splash(Clone)"));
 		game.Run("wait 2.1");
 		Assert.Null(fx.transform.Find("Spawner/Splash(Clone)"));
-		fx.transform.Find("Shatter").gameObject.SetActive(true);
-		game.Run("frames 1");
 		Assert.NotNull(fx.transform.Find("Shatter").GetComponent<Rigidbody>());
-		RenderSettings.fog = true;
-		fx.transform.Find("Fog").gameObject.SetActive(true);
 		Assert.False(RenderSettings.fog);
-		fx.transform.Find("Fog").gameObject.SetActive(false);
-		Assert.True(RenderSettings.fog);
 
 		// the spawned page model's own scripts
 		game.Run("track Page_Ant", "frames 1");
@@ -292,7 +311,6 @@ public class BookModeTests
 		Assert.Equal(0f, Vector3.Angle(label.forward, TestGame.Find("ARCamera/Camera").transform.position - label.position), 1);
 		Assert.Equal(Vector3.Distance(model.Find("Line0").position, label.position), model.Find("Line0").localScale.z, 2);
 		Assert.Equal(0.001f, label.localScale.x, 4);
-		model.GetComponent<LabelFlair>().ScaleLabelsIn();
 		game.Run("wait 3");
 		Assert.Equal(1f, label.localScale.x, 3);
 		Assert.NotNull(GameObject.Find("Sparkle(Clone)"));
@@ -305,5 +323,10 @@ public class BookModeTests
 		Object.Destroy(platter.Find("Model").gameObject);
 		game.Run("frames 2");
 		Assert.Null(platter.Find("Label"));
+
+		// leaving the scene takes the fog-free effect with it
+		game.Run("lose Page_Grasshopper", "click UI Root/Menu_Pause/BackButton", "frames 2");
+		Assert.NotEqual("BookMode", Application.loadedLevelName);
+		Assert.True(RenderSettings.fog);
 	}
 }

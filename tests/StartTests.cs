@@ -35,6 +35,12 @@ public class StartTests
 		Assert.Equal("Landing", Application.loadedLevelName);
 		Assert.Equal("~ INSEKTENBUCH ~", TestGame.Get<UILabel>("UI Root/Landing/Intro/Title").text);
 		game.NoErrors();
+
+		// Change language forgets the choice; quitting before choosing again writes that to the preferences
+		string persistent = Application.persistentDataPath;
+		game.Run("click UI Root/Landing/Intro/OptionsButton", "click " + Options + "/ChangeLanguage", "frames 3", "quit");
+		new TestGame(start: false, persistent: persistent);
+		Assert.Equal(string.Empty, PlayerPrefs.GetString("lang"));
 	}
 
 	[Fact]
@@ -53,10 +59,11 @@ public class StartTests
 	public void UnlockPanelRefusesCodesAndUnpaidPurchases()
 	{
 		var game = TestGame.AtLanding();
-		game.Run("click UI Root/Landing/Intro/OptionsButton", "click " + Options + "/UnlockButton", "type " + Unlock + "/CodeEntry ABCD-1234", "click " + Unlock + "/Submit");
+		game.Run("click UI Root/Landing/Intro/OptionsButton", "click " + Options + "/UnlockButton", "type " + Unlock + "/CodeEntry ABCD-1234", "tap " + Unlock + "/Submit", "frames 1");
 		Assert.Equal("Checking", TestGame.Get<UILabel>(Unlock + "/CodeEntry/Label").text);
-		game.Run("frames 2");
+		game.Run("frames 1");
 		Assert.Equal("Invalid", TestGame.Get<UILabel>(Unlock + "/CodeEntry/Label").text);
+		Assert.DoesNotContain(game.Log, l => l.StartsWith("OpenURL"));
 		game.Run("type " + Unlock + "/CodeEntry", "click " + Unlock + "/Submit", "frames 2");
 		Assert.Equal("Invalid", TestGame.Get<UILabel>(Unlock + "/CodeEntry/Label").text);
 

@@ -99,10 +99,15 @@ public class ToyModeTests
 				Assert.NotEqual(leg, Child(toy).Find(toy + "/Leg0").localRotation);
 			}
 			game.Run("click " + Solo + "/ActionButton", "frames 1");
-			if (toy == "Grasshopper")
+			if (toy != "Firefly")
 			{
-				Assert.True(TestGame.Find(Solo + "/IdleButton/Start").activeSelf);
-				Assert.True(Child(toy).Find(toy).GetComponent<Animation>().IsPlaying("Spit"));
+				// the toy's action clip plays the model's action, then sends it back to walking, or idle where spitting stopped it
+				Assert.True(model.IsPlaying(toy == "Grasshopper" ? "Spit" : "Curl"));
+				game.Run("wait 0.5");
+				Assert.Equal(toy == "Grasshopper", TestGame.Find(Solo + "/IdleButton/Start").activeSelf);
+				if (toy == "Grasshopper") Assert.True(Child(toy).Find(toy + "/Splash").gameObject.activeSelf);
+				game.Run("wait 0.5");
+				Assert.True(model.IsPlaying(toy == "Grasshopper" ? "Idle" : "Walk"));
 			}
 			if (toy == "Firefly")
 			{
@@ -125,6 +130,15 @@ public class ToyModeTests
 	{
 		string persistent = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
 		var game = InToyMode(persistent, "Grasshopper");
+		// the focused toy's lock opens the true/false question in order, empty answers done; answered before any crate
+		game.Run("tap Card_Grasshopper", "wait 2.5", "click " + Solo + "/Lock", "frames 1");
+		Assert.Equal(new[] { "a) TRUE", "b) FALSE", "", "" }, Enumerable.Range(0, 4).Select(n => TestGame.Get<UILabel>(Quiz + "/Answer" + n + "/Label").text));
+		Assert.True(TestGame.Find(Quiz + "/Answer2/Done").activeSelf);
+		game.Run("click " + Quiz + "/Answer0", "wait 4.5");
+		Assert.True(DTQuestions.IsUnlocked("Grasshopper", 2));
+		game.NoErrors();
+		game.Run("click " + Solo + "/ShowAll", "wait 2.5");
+
 		Renderer outline = TestGame.Find(Crate + "/box/Scaler/polySurface1").GetComponent<Renderer>();
 		Assert.Equal(Color.red, outline.material.GetColor("_OutlineColor"));
 		game.Run("tap " + Crate, "frames 1");
@@ -150,18 +164,14 @@ public class ToyModeTests
 		game.Run("wait 2");
 		Assert.Null(TestGame.Find(Crate).transform.Find("box"));
 
-		// the focused toy's lock opens the true/false question in order, empty answers done
-		game.Run("tap Card_Grasshopper", "wait 2.5", "click " + Solo + "/Lock", "frames 1");
-		Assert.Equal(new[] { "a) TRUE", "b) FALSE", "", "" }, Enumerable.Range(0, 4).Select(n => TestGame.Get<UILabel>(Quiz + "/Answer" + n + "/Label").text));
-		Assert.True(TestGame.Find(Quiz + "/Answer2/Done").activeSelf);
-
-		// a restart keeps the answered question only
+		// a restart keeps the answered questions only
 		game = InToyMode(persistent);
 		Assert.True(DTQuestions.IsUnlocked("Grasshopper", 0));
-		Assert.False(DTQuestions.IsUnlocked("Grasshopper", 2));
+		Assert.True(DTQuestions.IsUnlocked("Grasshopper", 2));
+		Assert.False(DTQuestions.IsUnlocked("Grasshopper", 1));
 		game.Run("click UI Root/Menu_Pause/BackButton", "wait 1");
 		Assert.Equal("Landing", Application.loadedLevelName);
 		game.Run("click UI Root/Landing/Intro/OptionsButton");
-		Assert.Equal("You have found [ff0000]1 answers", TestGame.Get<UILabel>("UI Root/Options/AnswersCount").text);
+		Assert.Equal("You have found [ff0000]2 answers", TestGame.Get<UILabel>("UI Root/Options/AnswersCount").text);
 	}
 }

@@ -34,7 +34,8 @@ public class VRModeTests
 		var game = InVR(persistent);
 		Assert.True(TestGame.Find(Unlock + "/Prompt").activeSelf);
 		Assert.False(TestGame.Find(Unlock + "/VRTutorial").activeSelf);
-		game.Run("click " + Unlock + "/Prompt/Buy", "click " + Unlock + "/Prompt/Restore");
+		game.Run("click " + Unlock + "/Prompt/Buy", "click " + Unlock + "/Prompt/Restore", "wait 1.1");
+		Assert.NotNull(TestGame.Find(Unlock + "/LockedBanner"));
 		Assert.True(TestGame.Find(Unlock + "/Prompt").activeSelf);
 		Assert.False(TestGame.Find(Unlock + "/UnlockAcquired").activeSelf);
 
@@ -43,6 +44,9 @@ public class VRModeTests
 		Assert.True(TestGame.Find(Unlock + "/UnlockAcquired").activeSelf);
 		Assert.False(TestGame.Find(Unlock + "/Prompt").activeSelf);
 		Assert.Equal("true", PlayerPrefs.GetString("unlockedByScanning"));
+		Assert.NotNull(TestGame.Find(Unlock + "/LockedBanner"));
+		game.Run("click " + Unlock + "/UnlockAcquired/Continue", "wait 1.1");
+		Assert.Null(TestGame.Find(Unlock).transform.Find("LockedBanner"));
 
 		game = InVR(persistent);
 		Assert.True(TestGame.Find(Unlock + "/VRTutorial").activeSelf);
@@ -62,6 +66,8 @@ public class VRModeTests
 		// held still, the look-around prompt shows for 4 seconds
 		game.Run("wait 5.5");
 		Assert.True(TestGame.Find(Explore + "/LookAroundPrompt").activeSelf);
+		game.Run("click " + Explore + "/LookAroundPrompt/GotIt");
+		Assert.Null(TestGame.Find(Explore + "/LookAroundPrompt").transform.Find("Arrows"));
 		game.Run("wait 4.1");
 		Assert.False(TestGame.Find(Explore + "/LookAroundPrompt").activeSelf);
 
@@ -90,9 +96,10 @@ public class VRModeTests
 		game.Run("wait 1");
 		Assert.InRange(Vector3.Angle(Vector3.up, pivot.up), 0f, 45f);
 
-		TestGame.Find("UI Root/Settings").SetActive(true);
-		game.Run("frames 1");
+		game.Run("click " + Explore + "/SettingsButton", "frames 1");
 		Assert.False(pivot.gameObject.activeSelf);
+		game.Run("click UI Root/Settings/Close", "frames 1");
+		Assert.True(pivot.gameObject.activeSelf);
 	}
 
 	[Fact]

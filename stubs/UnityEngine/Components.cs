@@ -62,7 +62,7 @@ namespace UnityEngine
 		public bool loop, playOnAwake = true;
 		float startedAt = -1f, pausedAt = -1f;
 
-		internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }
+		internal override void EngineEnable() { if (playOnAwake && clip != null) Play(); }
 		public void Play() { startedAt = Engine.time; pausedAt = -1f; }
 		public void Stop() { startedAt = -1f; pausedAt = -1f; }
 		public void Pause() { if (isPlaying) pausedAt = time; }
@@ -93,19 +93,48 @@ namespace UnityEngine
 	{
 		public float length = 1f;
 		public WrapMode wrapMode;
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+	}
+
+	/// <summary>A call stored in a clip: the animated object's scripts receive it when playback passes its time.</summary>
+	public class AnimationEvent
+	{
+		public string functionName;
+		public float time, floatParameter;
+		public int intParameter;
+		public string stringParameter;
+
+		internal object Argument(System.Type type)
+		{
+			return type == typeof(int) ? intParameter : type == typeof(float) ? floatParameter : type == typeof(string) ? stringParameter : (object)this;
+		}
 	}
 
 	public class AnimationState
 	{
-		internal AnimationClip clip;
-		internal float startedAt = -1f;
+		public AnimationClip clip { get; internal set; }
+		internal float startedAt = -1f, sampled;
 		public string name { get { return clip.name; } }
 		public float speed = 1f;
 		public float time { get { return startedAt < 0 ? 0f : (Engine.time - startedAt) * speed; } }
 		public bool enabled { get { return startedAt >= 0; } }
 		internal bool Playing
 		{
-			get { return startedAt >= 0 && (clip.wrapMode == WrapMode.Loop || clip.wrapMode == WrapMode.PingPong || time < clip.length); }
+			get { return startedAt >= 0 && (Loops || time < clip.length); }
+		}
+		bool Loops { get { return clip.wrapMode == WrapMode.Loop || clip.wrapMode == WrapMode.PingPong; } }
+		internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
+
+		/// <summary>The clip's events whose time playback passed since the last sample.</summary>
+		internal AnimationEvent[] Passed()
+		{
+			float before = sampled, now = time;
+			sampled = now;
+			if (startedAt < 0) return new AnimationEvent[0];
+			return clip.events.Where(e => Loops && clip.length > 0
+				? System.Math.Floor((now - e.time) / clip.length) > System.Math.Floor((before - e.time) / clip.length)
+				: before < e.time && e.time <= now).ToArray();
 		}
 	}
 
@@ -136,12 +165,28 @@ namespace UnityEngine
 			if (s == null) { Debug.LogWarning("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
 			foreach (AnimationState o in states) o.startedAt = -1f;
 			s.startedAt = Engine.time;
+			s.sampled = -1e-4f;
 			return true;
 		}
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
 		public void Stop() { foreach (AnimationState s in states) s.startedAt = -1f; }
-		internal override void EngineAwake() { if (playAutomatically && clip != null) Play(clip.name); }
+		internal override void EngineEnable() { if (playAutomatically && clip != null) Play(clip.name); }
+
+		/// <summary>Sends the events that playback passed this frame to the scripts on this object, each with the parameter its method takes.</summary>
+		internal void SendEvents()
+		{
+			if (!enabled) return;
+			foreach (AnimationState s in states.ToArray())
+				foreach (AnimationEvent e in s.Passed())
+					foreach (MonoBehaviour mb in gameObject.Live.OfType<MonoBehaviour>().ToArray())
+					{
+						System.Reflection.MethodInfo m = Engine.Method(mb.GetType(), e.functionName);
+						if (m == null) continue;
+						System.Reflection.ParameterInfo[] p = m.GetParameters();
+						Engine.Call(mb, e.functionName, e.Argument(p.Length == 1 ? p[0].ParameterType : null));
+					}
+		}
 	}
 
 	public class ParticleSystem : Component

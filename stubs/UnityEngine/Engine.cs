@@ -65,6 +65,9 @@ namespace UnityEngine
 			LoadNow(scenes[0].Key, false);
 		}
 
+		/// <summary>The application quits: PlayerPrefs are written to their file, as the engine does.</summary>
+		public static void Quit() { PlayerPrefs.Save(); }
+
 		/// <summary>For tests: removes every object, kept ones too, and every pending coroutine, invoke and load.</summary>
 		public static void Reset()
 		{
@@ -81,11 +84,12 @@ namespace UnityEngine
 			frame++;
 			time += FrameTime;
 			Input.BeginFrame();
-			foreach (MonoBehaviour mb in Behaviours()) StartIfNeeded(mb);
+			foreach (MonoBehaviour mb in Live<MonoBehaviour>()) StartIfNeeded(mb);
 			Guard(FingerGestures.ProcessFrame);
 			Guard(UICamera.ProcessFrame);
-			foreach (MonoBehaviour mb in Behaviours()) if (Runs(mb)) { StartIfNeeded(mb); Call(mb, "Update", null); }
+			foreach (MonoBehaviour mb in Live<MonoBehaviour>()) if (Runs(mb)) { StartIfNeeded(mb); Call(mb, "Update", null); }
 			StepCoroutines(false);
+			foreach (Animation a in Live<Animation>()) a.SendEvents();
 			foreach (Invocation inv in invokes.ToArray())
 			{
 				if (inv.at > time + 1e-4f) continue;
@@ -93,7 +97,7 @@ namespace UnityEngine
 				if (inv.repeat > 0) inv.at += inv.repeat; else invokes.Remove(inv);
 				Call(inv.owner, inv.method, null);
 			}
-			foreach (MonoBehaviour mb in Behaviours()) if (Runs(mb) && mb.started) Call(mb, "LateUpdate", null);
+			foreach (MonoBehaviour mb in Live<MonoBehaviour>()) if (Runs(mb) && mb.started) Call(mb, "LateUpdate", null);
 			StepCoroutines(true);
 			foreach (var d in destroys.ToArray())
 				if (d.Value <= time + 1e-4f) { destroys.Remove(d); DestroyNow(d.Key); }
@@ -123,12 +127,12 @@ namespace UnityEngine
 			Call(mb, "Start", null);
 		}
 
-		static List<MonoBehaviour> Behaviours()
+		static List<T> Live<T>()
 		{
-			var list = new List<MonoBehaviour>();
+			var list = new List<T>();
 			foreach (GameObject r in Roots)
 				foreach (Transform t in r.transform.SelfAndDescendants())
-					if (t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.Live.OfType<MonoBehaviour>());
+					if (t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.Live.OfType<T>());
 			return list;
 		}
 
@@ -143,7 +147,9 @@ namespace UnityEngine
 					var mb = b as MonoBehaviour;
 					if (mb == null)
 					{
-						if (t.gameObject.activeInHierarchy && !b.awoken) { b.awoken = true; b.EngineAwake(); }
+						bool on = t.gameObject.activeInHierarchy && b.enabled;
+						if (on && !b.onEnabled) b.EngineEnable();
+						b.onEnabled = on;
 						continue;
 					}
 					bool active = t.gameObject.activeInHierarchy && !mb.destroyed;
@@ -320,7 +326,7 @@ namespace UnityEngine
 			levelLoadTime = time;
 			Debug.Log("Loaded scene " + name);
 			Build(scenes[index].Value);
-			if (notify) foreach (MonoBehaviour mb in Behaviours()) Call(mb, "OnLevelWasLoaded", index);
+			if (notify) foreach (MonoBehaviour mb in Live<MonoBehaviour>()) Call(mb, "OnLevelWasLoaded", index);
 		}
 
 		internal static IEnumerable<Object> Find(Type type, bool includingAssets)
@@ -417,6 +423,7 @@ namespace UnityEngine
 			object mapped;
 			if (value == null) return null;
 			if (value is Object) return map.TryGetValue(value, out mapped) ? mapped : value;
+			if (value is AnimationState) return ((AnimationState)value).Copy();
 			var array = value as Array;
 			if (array != null)
 			{

@@ -179,9 +179,9 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		bool mEnabled = true;
-		[System.NonSerialized] internal bool awoken;
-		/// <summary>What a stand-in component does when its object first becomes active.</summary>
-		internal virtual void EngineAwake() { }
+		[System.NonSerialized] internal bool awoken, onEnabled;
+		/// <summary>What a stand-in component does each time it becomes enabled on an active object.</summary>
+		internal virtual void EngineEnable() { }
 		public bool enabled
 		{
 			get { return mEnabled; }
@@ -191,7 +191,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		[System.NonSerialized] internal bool started, onEnabled;
+		[System.NonSerialized] internal bool started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
