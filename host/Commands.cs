@@ -56,9 +56,7 @@ namespace Host
 					case "type":
 						int split = rest.Length;
 						while (split > 0 && !Exists(rest.Substring(0, split))) split = rest.LastIndexOf(' ', split - 1);
-						var input = Find(rest.Substring(0, Math.Max(split, 0))).GetComponent<UIInput>();
-						input.value = split < rest.Length ? rest.Substring(split + 1) : string.Empty;
-						if (input.label != null) input.label.text = input.value;
+						Find(rest.Substring(0, Math.Max(split, 0))).GetComponent<UIInput>().value = split < rest.Length ? rest.Substring(split + 1) : string.Empty;
 						Frames(1);
 						break;
 					case "track":

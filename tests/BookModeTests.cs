@@ -40,9 +40,6 @@ public class BookModeTests
 		Assert.True(TestGame.Find("ARCamera/Directional light").activeSelf);
 		Assert.True(CameraDevice.Instance.Started);
 		Assert.Equal(CameraDevice.CameraDirection.CAMERA_BACK, CameraDevice.Instance.Direction);
-		ARCameraController.i.ToggleFrontCam(true);
-		Assert.True(CameraDevice.Instance.Started);
-		Assert.Equal(CameraDevice.CameraDirection.CAMERA_FRONT, CameraDevice.Instance.Direction);
 
 		// Vuforia glue on the rig and the targets
 		Assert.IsType<VuforiaBehaviourComponentFactory>(BehaviourComponentFactory.Instance);
@@ -185,6 +182,9 @@ public class BookModeTests
 		Assert.True(TestGame.Find(Viewer + "/CameraPanel/ZoomJoystick").activeSelf);
 		Assert.True(TestGame.Find(Viewer + "/CameraPanel/Toggle_Skeleton").activeSelf);
 		Assert.True(pivot.Cast<Transform>().Single(t => t.gameObject.activeSelf).GetComponent<ViewerJoystickCreature>() != null);
+		game.Run("click " + Viewer + "/CameraPanel/FrontCamera");
+		Assert.True(CameraDevice.Instance.Started);
+		Assert.Equal(CameraDevice.CameraDirection.CAMERA_FRONT, CameraDevice.Instance.Direction);
 		game.Run("click " + Viewer + "/CameraPanel/Toggle_BeIt");
 		Assert.Equal("BeIt", pivot.Cast<Transform>().Single(t => t.gameObject.activeSelf).GetChild(0).name);
 		game.Run("click " + Viewer + "/CameraPanel/Back", "frames 1");

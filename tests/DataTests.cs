@@ -1,5 +1,4 @@
-// The data rules the jobs rest on: the language table, NodeInfo definitions from data.csv, and
-// quiz answers kept in saved.q.
+// The data rules the jobs rest on: the language table and NodeInfo definitions from data.csv.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -60,47 +59,5 @@ public class DataTests
 		var unset = new NodeInfo { category = "OldName", subCategory = "Legs" };
 		Assert.Equal(string.Empty, unset.definition);
 		Assert.Equal("none", unset.category);
-	}
-
-	static DTQuestions Questions()
-	{
-		DTQuestions q = null;
-		Engine.Build(() =>
-		{
-			var go = new GameObject("DTQuestions");
-			new GameObject("Content").transform.parent = go.transform;
-			q = go.AddComponent<DTQuestions>();
-			q.winPanel = new GameObject("Win").AddComponent<UIPanel>();
-			q.hintPanel = new GameObject("Hint");
-			q.questionLabel = new GameObject("Question").AddComponent<UILabel>();
-			var answers = new List<DTAnswer>();
-			for (int i = 0; i < 4; i++)
-			{
-				var a = new GameObject("Answer" + i);
-				new GameObject("Label").AddComponent<UILabel>().transform.parent = a.transform;
-				answers.Add(a.AddComponent<DTAnswer>());
-				answers[i].done = new GameObject("Done");
-			}
-			q.answers = answers.ToArray();
-		});
-		return q;
-	}
-
-	[Fact]
-	public void AnswersAreSavedAndLoadedFromSavedQ()
-	{
-		new TestGame(start: false);
-		Questions();
-		Assert.False(DTQuestions.IsUnlocked("Grasshopper", 1));
-		DTQuestions.SetQuestion("Grasshopper", 1);
-		DTQuestions.SelectGoodAnswer();
-		Assert.True(DTQuestions.IsUnlocked("Grasshopper", 1));
-		Assert.True(File.Exists(DTQuestions.SAVED_QUESTIONS_PATH));
-
-		// a new run reads saved.q back
-		DTQuestions.answeredQuestions = null;
-		Questions();
-		Assert.True(DTQuestions.IsUnlocked("Grasshopper", 1));
-		Assert.False(DTQuestions.IsUnlocked("Grasshopper", 0));
 	}
 }

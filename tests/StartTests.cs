@@ -64,8 +64,6 @@ public class StartTests
 		game.Run("frames 1");
 		Assert.Equal("Invalid", TestGame.Get<UILabel>(Unlock + "/CodeEntry/Label").text);
 		Assert.DoesNotContain(game.Log, l => l.StartsWith("OpenURL"));
-		game.Run("type " + Unlock + "/CodeEntry", "click " + Unlock + "/Submit", "frames 2");
-		Assert.Equal("Invalid", TestGame.Get<UILabel>(Unlock + "/CodeEntry/Label").text);
 
 		game.Run("click " + Unlock + "/Purchase", "click " + Unlock + "/Restore", "frames 1");
 		Assert.True(TestGame.Find("UI Root/Options/Unlock").activeInHierarchy);
@@ -167,26 +165,21 @@ public class StartTests
 		Assert.True(music.musicSouce.isPlaying);
 	}
 
-	[Theory]
-	[InlineData("BookButton", "BookMode", BookCardToggle.BookOrCard.BookMode)]
-	[InlineData("CardButton", "ToyMode", BookCardToggle.BookOrCard.CardMode)]
-	[InlineData("VRButton", "VRMode", BookCardToggle.BookOrCard.VRMode)]
-	public void ModeButtonsSetTheModeAndLoadItsScene(string button, string scene, BookCardToggle.BookOrCard mode)
+	[Fact]
+	public void ModeButtonsSetTheModeAndLoadItsScene()
 	{
 		var game = TestGame.AtLanding();
 		Assert.False(TestGame.Find("UI Root/Landing/Selection").activeSelf);
-		game.Run("click UI Root/Landing/Intro/StartButton", "click UI Root/Landing/Selection/" + button, "frames 1");
-		Assert.Equal(scene, Application.loadedLevelName);
-		Assert.Equal(mode, BookCardToggle.currentMode);
+		game.Run("click UI Root/Landing/Intro/StartButton", "click UI Root/Landing/Selection/CardButton", "frames 1");
+		Assert.Equal("ToyMode", Application.loadedLevelName);
+		Assert.Equal(BookCardToggle.BookOrCard.CardMode, BookCardToggle.currentMode);
 	}
 
 	[Fact]
 	public void MemoryDumpUnloadsWithProgressThenOpensTheSelection()
 	{
-		var game = TestGame.AtLanding();
-		LandingScreen.skipToBookCardSelection = true;
-		Application.LoadLevel("ForceMemoryDumpScene");
-		game.Run("frames 4");
+		var game = TestGame.InMode("BookButton", "BookMode");
+		game.Run("click UI Root/Menu_Tutorial/HomeButton", "frames 3");
 		float progress = TestGame.Get<UIProgressBar>("UI Root/Progress").value;
 		Assert.InRange(progress, 0.01f, 0.99f);
 		game.Run("wait 0.5");

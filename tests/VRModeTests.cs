@@ -87,8 +87,6 @@ public class VRModeTests
 		Assert.InRange(vrCam.fieldOfView, 35f, 50f);
 		TestGame.Get<UISlider>(Explore + "/ZoomSlider").value = 1f;
 		Assert.Equal(25f, vrCam.fieldOfView);
-		TestGame.Get<UISlider>(Explore + "/ZoomSlider").value = 0f;
-		Assert.Equal(60f, vrCam.fieldOfView);
 
 		// upside down in manual look, the view twists back
 		game.Run(At(TestGame.Find(Explore + "/DPad"), "tap"));

@@ -30,7 +30,6 @@ public class UIWidget : MonoBehaviour
 {
 	public Color color = Color.white;
 	public int width = 100, height = 100;
-	public int depth;
 	public float alpha { get { return color.a; } set { color.a = value; } }
 }
 
@@ -149,7 +148,8 @@ public class UIInput : MonoBehaviour
 {
 	public UILabel label;
 	public string text = string.Empty;
-	public string value { get { return text; } set { text = value; } }
+	/// <summary>The text, shown by the input's label.</summary>
+	public string value { get { return text; } set { text = value; if (label != null) label.text = value; } }
 }
 
 /// <summary>Turns a tap (a touch that goes down and up on the same collider without moving far) into OnClick on it.</summary>

@@ -67,7 +67,6 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
 		public Color color = Color.white;
@@ -75,11 +74,10 @@ namespace UnityEngine
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader) { }
 		public Material(Material source)
 		{
 			name = source.name;
-			shader = source.shader;
 			mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset;
 			color = source.color;

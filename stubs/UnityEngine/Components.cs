@@ -22,10 +22,9 @@ namespace UnityEngine
 				if (!instanced) { shared = shared != null ? new Material(shared) : new Material((Shader)null); instanced = true; }
 				return shared;
 			}
-			set { shared = value; instanced = true; }
 		}
-		public Material[] sharedMaterials { get { return new[] { shared }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
+		public Material[] sharedMaterials { set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
+		public Material[] materials { get { return new[] { material }; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class MeshFilter : Component { }
@@ -118,7 +117,6 @@ namespace UnityEngine
 		public string name { get { return clip.name; } }
 		public float speed = 1f;
 		public float time { get { return startedAt < 0 ? 0f : (Engine.time - startedAt) * speed; } }
-		public bool enabled { get { return startedAt >= 0; } }
 		internal bool Playing
 		{
 			get { return startedAt >= 0 && (Loops || time < clip.length); }
@@ -196,7 +194,6 @@ namespace UnityEngine
 		public bool isPaused { get { return paused; } }
 		public void Play() { playing = true; paused = false; }
 		public void Pause() { paused = true; }
-		public void Stop() { playing = false; paused = false; }
 	}
 
 	/// <summary>No nav mesh here: the agent walks straight toward its destination at its speed.</summary>

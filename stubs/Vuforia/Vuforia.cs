@@ -72,13 +72,12 @@ namespace Vuforia
 		public static readonly CameraDevice Instance = new CameraDevice();
 		public bool Started { get; private set; }
 		public CameraDirection Direction { get; private set; }
-		public FocusMode Focus { get; private set; }
 
 		public bool Init(CameraDirection direction) { Direction = direction; return true; }
 		public bool Deinit() { Direction = CameraDirection.CAMERA_DEFAULT; return true; }
 		public bool Start() { Started = true; Debug.Log("Device camera started: " + Direction); return true; }
 		public bool Stop() { Started = false; return true; }
-		public bool SetFocusMode(FocusMode mode) { Focus = mode; return true; }
+		public bool SetFocusMode(FocusMode mode) { return true; }
 	}
 
 	public abstract class Tracker
@@ -124,8 +123,7 @@ namespace Vuforia
 
 	public class VuforiaAbstractBehaviour : MonoBehaviour
 	{
-		public IUnityPlayer UnityPlayer { get; private set; }
-		public void SetUnityPlayerImplementation(IUnityPlayer player) { UnityPlayer = player; }
+		public void SetUnityPlayerImplementation(IUnityPlayer player) { }
 	}
 
 	/// <summary>Keeps the AR camera across scene loads; a copy in a later scene removes itself.</summary>
