@@ -176,7 +176,7 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		bool mEnabled = true;
-		[System.NonSerialized] internal bool awoken, onEnabled;
+		[System.NonSerialized] internal bool onEnabled;
 		/// <summary>What a stand-in component does each time it becomes enabled on an active object.</summary>
 		internal virtual void EngineEnable() { }
 		public bool enabled
@@ -188,7 +188,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		[System.NonSerialized] internal bool started;
+		[System.NonSerialized] internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
