@@ -61,7 +61,7 @@ namespace Host
 			look.lookAroundPrompt = Off(Node("LookAroundPrompt", explore));
 			look.lookAroundPromptDeleteChild = Node("Arrows", look.lookAroundPrompt);
 			Button("GotIt", look.lookAroundPrompt, new Vector3(0, -100, 0), look, "DeleteLookAroundPrompt");
-			GameObject settings = Off(Node("Settings", ui));
+			GameObject settings = Off(Node("Settings", ui, new Vector3(0, 0, -10)));
 			look.overrideVRObjects = new[] { settings };
 			Switch("SettingsButton", explore, new Vector3(400, 200, 0), new GameObject[0], new[] { settings });
 			Switch("Close", settings, new Vector3(400, 300, 0), new[] { settings }, new GameObject[0]);

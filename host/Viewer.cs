@@ -77,6 +77,7 @@ namespace Host
 			v.dragPinchTutorial = drag;
 			ViewerDragPinchTutorial camDrag = Add<ViewerDragPinchTutorial>(Off(Node("CameraDragPinchTutorial", cam)));
 			camDrag.viewer = v;
+			camDrag.positionMatchTarget = pivot;
 			v.cameraDragPinchTutorial = camDrag;
 			foreach (ViewerDragPinchTutorial demo in new[] { drag, camDrag })
 			{

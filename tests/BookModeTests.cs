@@ -182,6 +182,9 @@ public class BookModeTests
 		Assert.True(TestGame.Find(Viewer + "/CameraPanel/ZoomJoystick").activeSelf);
 		Assert.True(TestGame.Find(Viewer + "/CameraPanel/Toggle_Skeleton").activeSelf);
 		Assert.True(pivot.Cast<Transform>().Single(t => t.gameObject.activeSelf).GetComponent<ViewerJoystickCreature>() != null);
+		game.Run("wait 6");
+		game.NoErrors();
+		Assert.False(TestGame.Find(Viewer + "/CameraPanel/CameraDragPinchTutorial").activeSelf);
 		game.Run("click " + Viewer + "/CameraPanel/FrontCamera");
 		Assert.True(CameraDevice.Instance.Started);
 		Assert.Equal(CameraDevice.CameraDirection.CAMERA_FRONT, CameraDevice.Instance.Direction);

@@ -94,9 +94,9 @@ public class VRModeTests
 		game.Run("wait 1");
 		Assert.InRange(Vector3.Angle(Vector3.up, pivot.up), 0f, 45f);
 
-		game.Run("click " + Explore + "/SettingsButton", "frames 1");
+		game.Run("tap " + Explore + "/SettingsButton", "frames 1");
 		Assert.False(pivot.gameObject.activeSelf);
-		game.Run("click UI Root/Settings/Close", "frames 1");
+		game.Run("tap UI Root/Settings/Close", "frames 1");
 		Assert.True(pivot.gameObject.activeSelf);
 	}
 
