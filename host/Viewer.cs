@@ -59,8 +59,8 @@ namespace Host
 			// camera (zoom) view
 			GameObject cam = v.camPanel;
 			SendButton("Back", cam, new Vector3(-450, 300, 0), go, "ResetZoom");
-			v.toggle_BeIt = ModeToggle("Toggle_BeIt", cam, new Vector3(-100, -300, 0), v);
-			v.toggle_Model = ModeToggle("Toggle_Model", cam, new Vector3(100, -300, 0), v);
+			v.toggle_BeIt = GroupToggle("Toggle_BeIt", cam, new Vector3(-100, -300, 0), 2, v, "ToggleBeIt");
+			v.toggle_Model = GroupToggle("Toggle_Model", cam, new Vector3(100, -300, 0), 2, v, "ToggleBeIt");
 			v.toggle_Model.startsActive = true;
 			v.toggle_Skeleton = Toggle("Toggle_Skeleton", cam, new Vector3(300, -300, 0), v, "ToggleSkeleton").GetComponent<UIToggle>();
 			v.toggle_Skeleton_ModelMode = Toggle("Skeleton", info, new Vector3(-300, -300, 0), v, "ToggleSkeleton").GetComponent<UIToggle>();
@@ -101,12 +101,12 @@ namespace Host
 			return go;
 		}
 
-		/// <summary>A mode toggle whose UIButton hands its own name to Viewer.ToggleBeIt.</summary>
-		static UIToggle ModeToggle(string name, GameObject parent, Vector3 pos, Viewer v)
+		/// <summary>A toggle in a group whose UIButton calls target's method, which tells the toggles apart by UIButton.current.</summary>
+		static UIToggle GroupToggle(string name, GameObject parent, Vector3 pos, int group, MonoBehaviour target, string method)
 		{
 			GameObject go = Toggle(name, parent, pos, null, null);
-			go.GetComponent<UIToggle>().group = 2;
-			Add<UIButton>(go).onClick.Add(new EventDelegate(v, "ToggleBeIt"));
+			go.GetComponent<UIToggle>().group = group;
+			Add<UIButton>(go).onClick.Add(new EventDelegate(target, method));
 			return go.GetComponent<UIToggle>();
 		}
 
@@ -126,8 +126,8 @@ namespace Host
 			toys.mainController = mc;
 			toys.uiCam = uiCam;
 			toys.toyModeToggleParent = Node("ToyModeToggles", tracking);
-			toys.toyModeOn = ToyToggle("ToyModeOn", toys.toyModeToggleParent, new Vector3(-100, -300, 0), toys);
-			toys.toyModeOff = ToyToggle("ToyModeOff", toys.toyModeToggleParent, new Vector3(100, -300, 0), toys);
+			toys.toyModeOn = GroupToggle("ToyModeOn", toys.toyModeToggleParent, new Vector3(-100, -300, 0), 3, toys, "ToggleToyMode");
+			toys.toyModeOff = GroupToggle("ToyModeOff", toys.toyModeToggleParent, new Vector3(100, -300, 0), 3, toys, "ToggleToyMode");
 			toys.roarAttackButtons = Node("RoarAttack", tracking);
 			Button("Roar", toys.roarAttackButtons, new Vector3(300, -200, 0), toys, "RoarButton");
 			Button("Attack", toys.roarAttackButtons, new Vector3(450, -200, 0), toys, "AttackButton");
@@ -150,14 +150,6 @@ namespace Host
 			}
 			toys.toys = list.ToArray();
 			return toys;
-		}
-
-		static UIToggle ToyToggle(string name, GameObject parent, Vector3 pos, ToyModeController toys)
-		{
-			GameObject go = Toggle(name, parent, pos, null, null);
-			go.GetComponent<UIToggle>().group = 3;
-			Add<UIButton>(go).onClick.Add(new EventDelegate(toys, "ToggleToyMode"));
-			return go.GetComponent<UIToggle>();
 		}
 
 		static void PicturePrompt(GameObject ui)
