@@ -71,7 +71,7 @@ namespace Host
 				Add<AudioSource>(go).clip = Clip("Pop", 0.2f);
 				go.GetComponent<AudioSource>().playOnAwake = false;
 			});
-			Prefab("_Page_Platter/" + page, go =>
+			Prefab("_Page_Platter/" + page + "Scene", go =>
 			{
 				Quad("Ground", go, Vector3.zero, Texture("ground")).AddComponent<MaterialScroller>().scrollAmount = new Vector2(0.1f, 0);
 				GameObject model = Quad("Model", go, Vector3.up, Texture(page));
@@ -146,7 +146,7 @@ namespace Host
 			// image targets: the cover and the pages
 			GameObject cover = Node("Cover", null, typeof(TrackableBehaviour));
 			BookCoverCycle cycle = Add<BookCoverCycle>(cover);
-			cycle.PrefabCycles = new[] { "Ant", "Grasshopper", "Grasshopper", "Ant" };
+			cycle.PrefabCycles = new[] { "AntScene", "Grasshopper", "GrasshopperScene", "Ant" };
 			Node("Cover_TapMe", cover, typeof(UISprite));
 			TapMeBookMode tapMes = Add<TapMeBookMode>(mc.gameObject);
 			tapMes.coverTapMe = Node("CoverHint", pause, typeof(UISprite));

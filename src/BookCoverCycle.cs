@@ -139,6 +139,8 @@ public class BookCoverCycle : MonoBehaviour, ITrackableEventHandler
 
     void OnTrackingFound()
     {
+        if (isTracking) return;
+
         if (!AuthCheck.IsLanguageUnlocked() && LanguageDictionary.currentLanguage != "English")
         {
             ignoreNextLostTracking = true;
@@ -191,6 +193,7 @@ public class BookCoverCycle : MonoBehaviour, ITrackableEventHandler
 
     void HandleFingerGesturesOnDragMove(Vector2 fingerPos, Vector2 delta)
     {
+        if (activeCycle == null) return;
         float percentWidth = -delta.x / Screen.width;
         activeCycle.transform.Rotate(Vector3.up, 360 * Time.deltaTime * percentWidth * 57.29578f);
 
@@ -198,6 +201,7 @@ public class BookCoverCycle : MonoBehaviour, ITrackableEventHandler
 
     void HandleFingerGesturesOnPinchMove(Vector2 fingerPos1, Vector2 fingerPos2, float delta)
     {
+        if (activeCycle == null) return;
         float _newScale = activeCycle.transform.localScale.x;
         _newScale = Mathf.Clamp(_newScale + (delta / Screen.width), scale * 0.25f, scale * 2f);
         

@@ -12,7 +12,7 @@ public class CopyTrackerDataSets : MonoBehaviour {
 	public bool copyFinished { get; set; }
 
 	void Awake() {
-		copyFinished = false;
+		copyFinished = trackersInitialized;
 		if(!trackersInitialized) {
 			StartCoroutine("CopyTrackerSets");
 		}

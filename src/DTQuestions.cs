@@ -129,9 +129,6 @@ public class DTQuestions : MonoBehaviour {
 	}
 	
 	public static void SetQuestion(string category, int index) {
-		activeCategory = category;
-		activeIndex = index;
-		
 		if (!questions.ContainsKey(category)) {
 			Debug.Log(string.Format("Question Category '{0}' not found.",category));
 			return;
@@ -143,6 +140,8 @@ public class DTQuestions : MonoBehaviour {
 			return;
 		};
 		
+		activeCategory = category;
+		activeIndex = index;
 		activeQuestion = questionsForCategory[index];
 		
 		if (answeredQuestions.Contains(activeQuestion)) {

@@ -281,7 +281,7 @@ public class DataNode : MonoBehaviour, ITrackableEventHandler
 			
 			activePlatterPage = this;
 			if(activePlatterPrefab == null) {
-				toySource = Resources.Load("_Page_Platter/" + modelPrefab, typeof(GameObject)) as GameObject;
+				toySource = Resources.Load("_Page_Platter/" + scenePrefab, typeof(GameObject)) as GameObject;
 				watchedPrefab = activePlatterPrefab = Instantiate(toySource, transform.position, transform.rotation) as GameObject;
 			}
 			activePlatterPrefab.SetActive(true);
@@ -291,12 +291,16 @@ public class DataNode : MonoBehaviour, ITrackableEventHandler
 		if(toySource != null)
 			startScale = toySource.transform.localScale.x;
 		
-		watchedPrefab.transform.position = transform.position;
-		watchedPrefab.transform.rotation = transform.rotation;
+		if(watchedPrefab != null) {
+			watchedPrefab.transform.position = transform.position;
+			watchedPrefab.transform.rotation = transform.rotation;
+			
+			watchedPrefab.transform.parent = transform;
+			watchedPrefab.transform.localScale = Vector3.one * startScale;
+		}
 		
-		watchedPrefab.transform.parent = transform;
-		watchedPrefab.transform.localScale = Vector3.one * startScale;
-		
+		FingerGestures.OnPinchMove -= HandleFingerGesturesOnPinchMove;
+		FingerGestures.OnDragMove -= HandleFingerGesturesOnDragMove;
 		FingerGestures.OnPinchMove += HandleFingerGesturesOnPinchMove;
 		FingerGestures.OnDragMove += HandleFingerGesturesOnDragMove;
 		
@@ -329,7 +333,7 @@ public class DataNode : MonoBehaviour, ITrackableEventHandler
 	
 	void HandleFingerGesturesOnDragMove (Vector2 fingerPos, Vector2 delta)
 	{
-		if(toyModeActive) return;
+		if(toyModeActive || watchedPrefab == null) return;
 		float wS = (float)-delta.x / (float)Screen.width;
 		wS *= 2;
 		
@@ -339,7 +343,7 @@ public class DataNode : MonoBehaviour, ITrackableEventHandler
 	void HandleFingerGesturesOnPinchMove (Vector2 fingerPos1, Vector2 fingerPos2, float delta)
 	{
 		
-		if(toyModeActive) return;
+		if(toyModeActive || watchedPrefab == null) return;
 		
 		float fS = watchedPrefab.transform.localScale.x;
 

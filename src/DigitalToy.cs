@@ -413,7 +413,7 @@ public class DigitalToy : MonoBehaviour, ITrackableEventHandler
         {
             activeToys = new List<DigitalToy>();
         }
-        activeToys.Add (this);
+        if(!activeToys.Contains(this)) activeToys.Add (this);
 
         hideChild.SetActive(true);
         foreach (Transform child in transform)

@@ -3,7 +3,8 @@
  * tracks the active language. It also keeps language-specific textures in step with that language.
  * One persistent instance runs GetFiles, which parses the table, then writes each variant
  * texture's PNG, plus any per-language replacement found in Resources, into persistent storage.
- * GetFiles sets isReady last, and until then the currentLanguage setter ignores assignments. Each
+ * GetFiles sets isReady last; the currentLanguage setter ignores assignments until the table is
+ * parsed, so the device language that GetFiles sets right after parsing is applied. Each
  * frame, Update reloads the shared texture objects from those files whenever the language differs
  * from the one last applied.
  */
@@ -44,11 +45,11 @@ public class LanguageDictionary : MonoBehaviour {
 		get {
 			return cLang;
 		}
-		// Assignments are dropped while isReady is false. A name missing from the table header
+		// Assignments are dropped until the table is parsed. A name missing from the table header
 		// falls back to the first header language: with header "Key|English|Italian", setting
 		// "French" gives "English".
 		set {
-			if (!isReady) {
+			if (supportedLanguages == null) {
 				Debug.Log("cant set language, not ready.");
 				return;
 			}

@@ -1,6 +1,6 @@
 /*
  * Registers enabled objects and swaps their UITexture or material texture for the Resources asset
- * "<current name>-<language>". The swap happens when UpdateAllTextures runs, or at Start once the
+ * "<original name>-<language>". The swap happens when UpdateAllTextures runs, or at Start once the
  * dictionary is ready.
  */
 using UnityEngine;
@@ -9,6 +9,8 @@ using System.Collections.Generic;
 public class LanguageTexture : MonoBehaviour {
 	
 	static List<LanguageTexture> allTextures;
+	
+	string textureName;
 	
 	public static void UpdateAllTextures() {
 		if (allTextures == null) return;
@@ -39,15 +41,17 @@ public class LanguageTexture : MonoBehaviour {
 		
 		UITexture uiTex = GetComponent<UITexture>();
 		if(uiTex != null) {
+			if(textureName == null) textureName = uiTex.mainTexture.name;
 			// A UITexture takes precedence; the renderer's material is used only when none is
 			// attached.
-			uiTex.mainTexture = LanguageDictionary.GetTexture(uiTex.mainTexture.name) as Texture2D;
+			uiTex.mainTexture = LanguageDictionary.GetTexture(textureName) as Texture2D;
 			return;
 		}
 		
 		Material mat = GetComponent<Renderer>().material;
 		if(mat != null) {
-			mat.mainTexture = LanguageDictionary.GetTexture(mat.mainTexture.name) as Texture2D;
+			if(textureName == null) textureName = mat.mainTexture.name;
+			mat.mainTexture = LanguageDictionary.GetTexture(textureName) as Texture2D;
 			return;
 		}
 	}

@@ -35,6 +35,7 @@ public class NodeInfo {
 			}
 			if(Time.realtimeSinceStartup - timeoutTime > (float)5) {
 				Debug.Log("timed out");
+				return;
 			}
 		}
 		

@@ -7,7 +7,7 @@ public class SendMessageOnClick : MonoBehaviour {
 	public string messageToSend;
 	
 	void Update () {
-		if(TriggerOnEscape && Input.GetKey(KeyCode.Escape)){
+		if(TriggerOnEscape && Input.GetKeyDown(KeyCode.Escape)){
 			OnClick();
 		}
 	}

@@ -987,6 +987,7 @@ public class Viewer : MonoBehaviour
 		{
 			OnSelectModel();
 		}
+		backToModel = modelActive;
 		ResetZoom();
 	}
 	

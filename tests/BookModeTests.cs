@@ -23,7 +23,8 @@ public class BookModeTests
 		return game;
 	}
 
-	static string Spawned(string page) { return "Page_" + page + "/" + page + "(Clone)"; }
+	/// <summary>The first page starts with its scene prefab, the others with their model.</summary>
+	static string Spawned(string page) { return "Page_" + page + "/" + page + (page == Scenes.Pages[0] ? "Scene" : "") + "(Clone)"; }
 
 	[Fact]
 	public void ARCameraStaysOffUntilTheTutorialCloses()
@@ -75,11 +76,21 @@ public class BookModeTests
 		Assert.Equal(Quaternion.identity, respawned.transform.localRotation);
 		Assert.Equal(1f, respawned.transform.localScale.x, 3);
 
-		game.Run("lose Page_Grasshopper", "frames 1");
+		// found again (as from tracked to extended tracked), then lost once: gestures stop
+		game.Run("track Page_Grasshopper", "lose Page_Grasshopper", "frames 1");
 		Assert.False(respawned.GetComponentInChildren<Renderer>().enabled);
 		Assert.False(TestGame.Find("Page_Grasshopper/TapMe").activeSelf);
 		Assert.True(TestGame.Find("UI Root/Menu_Pause").activeSelf);
 		Assert.False(TestGame.Find(Tracking).activeSelf);
+		Quaternion lost = respawned.transform.localRotation;
+		game.Run("drag 500 300 100 0");
+		Assert.Equal(lost, respawned.transform.localRotation);
+
+		// a page that starts with its video spawns nothing but still opens the viewer
+		TestGame.Get<DataNode>("Page_Ant").startWith = DataNode.FirstItem.Video;
+		game.Run("track Page_Ant", "frames 1", "drag 500 300 100 0", "tap Page_Ant", "frames 2");
+		Assert.Equal(0, TestGame.Find("Page_Ant").transform.Cast<Transform>().Count(t => t.name.EndsWith("(Clone)")));
+		Assert.True(TestGame.Find(Viewer).activeSelf);
 		game.NoErrors();
 	}
 
@@ -104,7 +115,7 @@ public class BookModeTests
 	public void CoverCyclesThroughItsPrefabs()
 	{
 		var game = Tracked("Cover");
-		Assert.NotNull(TestGame.Find("Cover").transform.Find("Ant(Clone)/Ground"));
+		Assert.NotNull(TestGame.Find("Cover").transform.Find("AntScene(Clone)/Ground"));
 		Assert.True(TestGame.Find(Tracking + "/CoverArrows").activeSelf);
 		Assert.True(TestGame.Find(Tracking + "/ResetButton").activeSelf);
 		Assert.True(TestGame.Find("Cover/Cover_TapMe").activeSelf);
@@ -114,13 +125,18 @@ public class BookModeTests
 		Assert.False(TestGame.Find(Tracking + "/ResetButton").activeSelf);
 		Assert.False(TestGame.Find("Cover/Cover_TapMe").activeSelf);
 		game.Run("click " + Tracking + "/CoverArrows/Next", "frames 1");
-		Assert.NotNull(TestGame.Find("Cover").transform.Find("Grasshopper(Clone)/Ground"));
+		Assert.NotNull(TestGame.Find("Cover").transform.Find("GrasshopperScene(Clone)/Ground"));
 		game.Run("click " + Tracking + "/CoverArrows/Last", "click " + Tracking + "/CoverArrows/Last", "frames 1");
-		Assert.NotNull(TestGame.Find("Cover").transform.Find("Ant(Clone)/Ground"));
+		Assert.NotNull(TestGame.Find("Cover").transform.Find("AntScene(Clone)/Ground"));
 
-		game.Run("lose Cover", "frames 1");
+		// found again (as from tracked to extended tracked): the shown prefab stays; one loss ends it
+		Transform shown = TestGame.Find("Cover").transform.Find("AntScene(Clone)");
+		game.Run("track Cover", "frames 1");
+		Assert.Same(shown, TestGame.Find("Cover").transform.Find("AntScene(Clone)"));
+		game.Run("lose Cover", "frames 1", "drag 500 300 100 0", "pinch 100");
 		Assert.Equal(1, TestGame.Find("Cover").transform.childCount);
 		Assert.False(TestGame.Find(Tracking).activeSelf);
+		game.NoErrors();
 	}
 
 	[Fact]
@@ -150,7 +166,11 @@ public class BookModeTests
 		game.Run("click " + Viewer + "/LastArrow");
 		Assert.Equal("Grasshopper", TestGame.Get<UILabel>(Info + "/Name").text);
 
-		game.Run("click " + Info + "/Model", "click " + Viewer + "/ObjectPivot/Grasshopper(Clone)/Labels/Legs", "frames 1");
+		// the next page keeps the chosen model mode
+		game.Run("click " + Info + "/Model", "click " + Viewer + "/NextArrow");
+		Assert.Equal("Ant(Clone)", pivot.Cast<Transform>().Single(t => t.gameObject.activeSelf).name);
+		game.Run("click " + Viewer + "/LastArrow", "frames 1");
+		game.Run("click " + Viewer + "/ObjectPivot/Grasshopper(Clone)/Labels/Legs", "frames 1");
 		Assert.Equal("Legs", TestGame.Get<UILabel>(Info + "/Header").text);
 		Assert.StartsWith("Strong back legs", TestGame.Get<UILabel>(Info + "/Description/Text").text);
 		Assert.True(TestGame.Get<UIToggle>(Viewer + "/ObjectPivot/Grasshopper(Clone)/Labels/Legs").value);

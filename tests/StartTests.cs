@@ -49,7 +49,10 @@ public class StartTests
 		var game = new TestGame(start: false);
 		PlayerPrefs.SetString("lang", "German");
 		PlayerPrefs.Save();
+		Application.systemLanguage = SystemLanguage.German;
 		Engine.Start();
+		while (!LanguageDictionary.isReady) game.Run("frames 1");
+		Assert.Equal("German", LanguageDictionary.currentLanguage);
 		game.Run("frames 4");
 		Assert.Equal("Landing", Application.loadedLevelName);
 		Assert.Equal("English", LanguageDictionary.currentLanguage);

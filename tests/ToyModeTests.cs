@@ -34,7 +34,8 @@ public class ToyModeTests
 		Assert.Equal("Tap a bug to play with it", TestGame.Get<UILabel>(Menu + "/SelectedToy").text);
 		Assert.Equal("Grasshopper", DigitalToy.NearestToyToCenter().name);
 
-		game.Run("lose Card_Grasshopper", "frames 1");
+		// found again (as from tracked to extended tracked), then lost once
+		game.Run("track Card_Grasshopper", "lose Card_Grasshopper", "frames 1");
 		Assert.False(TestGame.Find("Card_Grasshopper/CullChamber").activeSelf);
 		Assert.False(TestGame.Find("Card_Grasshopper/TapMe").activeSelf);
 		Assert.Equal("Firefly", DigitalToy.NearestToyToCenter().name);

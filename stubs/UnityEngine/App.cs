@@ -43,7 +43,8 @@ namespace UnityEngine
 		}
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+		/// <summary>The device's language; a test may set it.</summary>
+		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static string loadedLevelName { get { return Engine.loadedLevelName; } }
 
 		/// <summary>The level loads at the end of this frame.</summary>
