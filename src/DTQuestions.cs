@@ -125,6 +125,7 @@ public class DTQuestions : MonoBehaviour {
 			qa = questions[category][index];
 		}
 		catch (System.IndexOutOfRangeException) {}
+		catch (KeyNotFoundException) {}
 		return answeredQuestions.Contains(qa);
 	}
 	

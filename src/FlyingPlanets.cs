@@ -28,7 +28,7 @@ public class FlyingPlanets : MonoBehaviour {
 		
 		GameObject selectedPlanet = planetPool[ Random.Range( 0, planetPool.Length ) ];
 		
-		while( selectedPlanet == currentPlanet ) {
+		while( selectedPlanet == currentPlanet && planetPool.Length > 1 ) {
 			selectedPlanet = planetPool[ Random.Range( 0, planetPool.Length ) ];
 			yield return null;
 		}

@@ -69,7 +69,7 @@ public class GyroCameraController : MonoBehaviour {
 	void CheckFingerHit( int fingerIndex, Vector2 fingerPos ) {
 		RaycastHit rayhit;
 		
-		if( Physics.Raycast( UICamera.mainCamera.ScreenPointToRay( Input.mousePosition ), out rayhit ) )
+		if( Physics.Raycast( UICamera.mainCamera.ScreenPointToRay( fingerPos ), out rayhit ) )
 			if( rayhit.collider == dPadDongle.transform.parent.collider ) {
 				activeFingerIndex = fingerIndex;
 				

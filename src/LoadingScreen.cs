@@ -96,9 +96,11 @@ public class LoadingScreen : MonoBehaviour {
 			rend.material.mainTexture = localWWW.texture;
 			ResizeFlagTexture(rend);
 			Debug.Log("local: " + language);
+			localWWW.Dispose();
 			yield break;
 		}
 		
+		localWWW.Dispose();
 		WWW www = new WWW(remotePath);
 		
 		rend.enabled = false;
@@ -119,8 +121,10 @@ public class LoadingScreen : MonoBehaviour {
 			ResizeFlagTexture(rend);
 			
 			Debug.Log("remote: " + language);
+			www.Dispose();
 			yield break;
 		}
+		www.Dispose();
 	}
 	
 	Texture2D GetLocalImage(string language) {

@@ -16,6 +16,7 @@ public class LookAtAndStretch : MonoBehaviour {
 		Set();
 	}
 	void Set(){
+		if(target == null) return;
 		transform.LookAt(target); // point towards target
 		Vector3 zScale = new Vector3(localThickness,localThickness,1);
 		zScale.z = (target.transform.position-transform.position).magnitude;

@@ -57,7 +57,7 @@ public class NodeInfo {
 				}
 			}
 			
-			if(pars[1] != string.Empty && !nodes[key].ContainsKey(pars[1])) {
+			if(pars.Length > 2 && pars[1] != string.Empty && !nodes[key].ContainsKey(pars[1])) {
 				
 				nodes[key].Add(pars[1], pars[2]);
 				

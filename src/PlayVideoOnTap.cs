@@ -78,6 +78,7 @@ public class PlayVideoOnTap : MonoBehaviour
 
         if (System.IO.File.Exists(newPath))
         {
+            videoName = newPath;
             yield break;
         }
 
@@ -96,12 +97,17 @@ public class PlayVideoOnTap : MonoBehaviour
             if (Time.realtimeSinceStartup - startTime > 5)
             {
                 Debug.Log("timed out");
+                www.Dispose();
                 yield break;
             }
             yield return null;
         }
 
-        videoName = newPath;
-        System.IO.File.WriteAllBytes(newPath, www.bytes);
+        if (string.IsNullOrEmpty(www.error))
+        {
+            videoName = newPath;
+            System.IO.File.WriteAllBytes(newPath, www.bytes);
+        }
+        www.Dispose();
     }
 }

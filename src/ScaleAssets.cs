@@ -14,7 +14,7 @@ public class ScaleAssets : MonoBehaviour {
 	
 	void OnEnable () 
 	{
-        if(firstEnable) { return; }
+        if(firstEnable) { if(percentile < 1) StartCoroutine(DoMathCo()); return; }
         firstEnable = true;
 
 		scales = new Dictionary<GameObject, Vector3>();
@@ -36,7 +36,7 @@ public class ScaleAssets : MonoBehaviour {
 		while(percentile < 1)
 		{
 			percentile = (Time.timeSinceLevelLoad - startTime) / scaleUpTime;
-			percentile = percentile * percentile / scaleUpTime;
+			percentile = percentile * percentile;
 			
 			foreach(GameObject go in scaleObjects) 
 			{

@@ -35,7 +35,8 @@ public class SocialPictureSharing : MonoBehaviour {
     public void SaveLocal()
     {
         if (File.Exists(filePath)) EtceteraAndroid.saveImageToGallery(filePath, "Dorvivia");
-        saveSuccessful.SetActive(true);
+        saveSuccessful.SetActive(File.Exists(filePath));
+        saveFailed.SetActive(!File.Exists(filePath));
     }
 
     public void ClosePrompt()

@@ -67,6 +67,7 @@ public class ToyModeController : MonoBehaviour
 	{
 		roarAttackButtons.SetActive(toysActive);
 		toyParent.SetActive(toysActive);
+		activeToy = null;
 
 		if(toysActive && knownTrackers.Count > 0)
 		{

@@ -683,6 +683,7 @@ public class Viewer : MonoBehaviour
 		string newPath = Path.Combine(Application.persistentDataPath, oldPath);
 		if(File.Exists(newPath))
 		{
+			activeNode.videoName = newPath;
 			yield break;
 		}else
 		{
@@ -698,14 +699,19 @@ public class Viewer : MonoBehaviour
 				if(Time.realtimeSinceStartup - startTime > 5)
 				{
 					Debug.Log("timed out");
+					www.Dispose();
 					yield break;
 				}
 				yield return null;
 			}
 			
-			activeNode.videoName = newPath;
-			
-			File.WriteAllBytes(newPath, www.bytes);
+			if(string.IsNullOrEmpty(www.error))
+			{
+				activeNode.videoName = newPath;
+				
+				File.WriteAllBytes(newPath, www.bytes);
+			}
+			www.Dispose();
 		}
 	}
 	
