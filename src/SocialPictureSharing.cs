@@ -34,9 +34,10 @@ public class SocialPictureSharing : MonoBehaviour {
 
     public void SaveLocal()
     {
-        if (File.Exists(filePath)) EtceteraAndroid.saveImageToGallery(filePath, "Dorvivia");
-        saveSuccessful.SetActive(File.Exists(filePath));
-        saveFailed.SetActive(!File.Exists(filePath));
+        bool saved = File.Exists(filePath);
+        if (saved) EtceteraAndroid.saveImageToGallery(filePath, "Dorvivia");
+        saveSuccessful.SetActive(saved);
+        saveFailed.SetActive(!saved);
     }
 
     public void ClosePrompt()
