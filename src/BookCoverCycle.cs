@@ -195,7 +195,7 @@ public class BookCoverCycle : MonoBehaviour, ITrackableEventHandler
     {
         if (activeCycle == null) return;
         float percentWidth = -delta.x / Screen.width;
-        activeCycle.transform.Rotate(Vector3.up, 360 * Time.deltaTime * percentWidth * 57.29578f);
+        activeCycle.transform.Rotate(Vector3.up, 360 * Time.deltaTime * percentWidth * Mathf.Rad2Deg);
 
     }
 

@@ -37,7 +37,7 @@ public class MainController : MonoBehaviour {
 		get
 		{
 			if(BookCoverCycle.isTracking) return true;
-			if(DataNode.isTracking != 0) return true;
+			if(DataNode.isTracking != DataNode.TRACKING_NONE) return true;
 			if(DigitalToy.isTracking) return true;
 			return false;
 		}
@@ -191,7 +191,7 @@ public class MainController : MonoBehaviour {
 			}
 			else 
 			{
-				bool showResetAnim = (DataNode.isTracking == 3 || DataNode.isTracking == 2 || (BookCoverCycle.isTracking && BookCoverCycle.isTrackingPlatter));
+				bool showResetAnim = (DataNode.isTracking == DataNode.TRACKING_BOTH || DataNode.isTracking == DataNode.TRACKING_PLATTER || (BookCoverCycle.isTracking && BookCoverCycle.isTrackingPlatter));
 				if(toyModeController.toysActive)
 					showResetAnim = false;
 				if(BookCoverCycle.isTracking)
@@ -260,9 +260,9 @@ public class MainController : MonoBehaviour {
 	
 	public void ResetAnimation()
 	{
-		if(DataNode.isTracking == 3 || DataNode.isTracking == 2)
+		if(DataNode.isTracking == DataNode.TRACKING_BOTH || DataNode.isTracking == DataNode.TRACKING_PLATTER)
 			DataNode.RespawnPlatter();
-		if(DataNode.isTracking == 3 || DataNode.isTracking == 1)
+		if(DataNode.isTracking == DataNode.TRACKING_BOTH || DataNode.isTracking == DataNode.TRACKING_TOY)
 			DataNode.ResetToyRotScale();
 		if(BookCoverCycle.isTracking) {
 			if(BookCoverCycle.isTrackingPlatter)
