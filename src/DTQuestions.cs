@@ -155,8 +155,6 @@ public class DTQuestions : MonoBehaviour {
 		_questionLabel.text = activeQuestion.question;
 		
 		//  First answer is always correct, remove from list
-		var qa = activeQuestion.answers[0];
-		
 		List<string> remainingAnswers = new List<string>();
 		
 		for (var i = 1; i < activeQuestion.answers.Length; i++) {

@@ -334,7 +334,7 @@ public class DataNode : MonoBehaviour, ITrackableEventHandler
 	void HandleFingerGesturesOnDragMove (Vector2 fingerPos, Vector2 delta)
 	{
 		if(toyModeActive || watchedPrefab == null) return;
-		float wS = (float)-delta.x / (float)Screen.width;
+		float wS = -delta.x / Screen.width;
 		wS *= 2;
 		
 		watchedPrefab.transform.Rotate(Vector3.up, 360 * Time.deltaTime * wS * Mathf.Rad2Deg);
@@ -347,7 +347,7 @@ public class DataNode : MonoBehaviour, ITrackableEventHandler
 		
 		float fS = watchedPrefab.transform.localScale.x;
 
-		fS = Mathf.Clamp(fS + delta / (float)Screen.width, startScale * 0.25f, startScale * 2f);
+		fS = Mathf.Clamp(fS + delta / Screen.width, startScale * 0.25f, startScale * 2f);
 		
 		watchedPrefab.transform.localScale = Vector3.one * fS;
 	}

@@ -44,14 +44,14 @@ public class LanguageTexture : MonoBehaviour {
 			if(textureName == null) textureName = uiTex.mainTexture.name;
 			// A UITexture takes precedence; the renderer's material is used only when none is
 			// attached.
-			uiTex.mainTexture = LanguageDictionary.GetTexture(textureName) as Texture2D;
+			uiTex.mainTexture = LanguageDictionary.GetTexture(textureName);
 			return;
 		}
 		
 		Material mat = GetComponent<Renderer>().material;
 		if(mat != null) {
 			if(textureName == null) textureName = mat.mainTexture.name;
-			mat.mainTexture = LanguageDictionary.GetTexture(textureName) as Texture2D;
+			mat.mainTexture = LanguageDictionary.GetTexture(textureName);
 			return;
 		}
 	}

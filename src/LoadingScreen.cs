@@ -14,7 +14,7 @@ public class LoadingScreen : MonoBehaviour {
 	public UISlider progressBar;
 	
 	void Start() {
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		StartCoroutine(GetLanguage());
 		
@@ -128,9 +128,7 @@ public class LoadingScreen : MonoBehaviour {
 	}
 	
 	Texture2D GetLocalImage(string language) {
-		Texture2D result = null;
-		result = Resources.Load<Texture2D>("flag_" + language);
-		return result;
+		return Resources.Load<Texture2D>("flag_" + language);
 	}
 	
 	#if UNITY_IPHONE

@@ -33,7 +33,7 @@ public class NodeInfo {
 				Debug.LogError("wwwerror\n\n" + www.error + "\n\n" + path);
 				return;
 			}
-			if(Time.realtimeSinceStartup - timeoutTime > (float)5) {
+			if(Time.realtimeSinceStartup - timeoutTime > 5) {
 				Debug.Log("timed out");
 				return;
 			}

@@ -98,9 +98,7 @@ public class PreloaderScene : MonoBehaviour
 
     Texture2D GetLocalImage(string language)
     {
-        Texture2D myTexture = null;
-        myTexture = Resources.Load<Texture2D>("flag_" + language);
-        return myTexture;
+        return Resources.Load<Texture2D>("flag_" + language);
     }
 
     void SetNoBackup(string path)
